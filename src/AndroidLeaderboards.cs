@@ -1,0 +1,7 @@
+/// <summary>
+/// Leaderboard keys for the game service.
+/// </summary>
+public enum AndroidLeaderboards
+{
+	FrenzyBallLeaderboard
+}

@@ -1,0 +1,70 @@
+using UnityEngine;
+
+namespace QUADETRA.QUADETRAEventerBus {
+	/// <summary>
+	/// Registers Handler for EventerTypes on the bus at the chosen lifecycle point and removes it
+	/// at the chosen one.
+	/// </summary>
+	public class EventerSubscriberController : MonoBehaviour {
+		public SubscribeMethod SubscribeMethod = SubscribeMethod.OnEnable;
+		public UnsubscribeMethod UnsubscribeMethod;
+		public EventerType[] EventerTypes;
+		public EventerHandler Handler;
+		private EventerSubscriber subscriber;
+		/// <summary>
+		/// Set by Subscribe, so the same bus instance is used for removal.
+		/// </summary>
+		private EventerBus eventerBus;
+		
+
+
+
+		
+		void Awake() {
+			if (SubscribeMethod == SubscribeMethod.Awake) {
+				Subscribe();
+			}
+		}	 
+		
+		void OnEnable() {
+			if (SubscribeMethod == SubscribeMethod.OnEnable) {
+				Subscribe();
+			}
+		}	 
+		
+		void Start() {
+			if (SubscribeMethod == SubscribeMethod.Start) {
+				Subscribe();
+			}	
+		}
+
+
+
+		void OnDisable() {
+			if (UnsubscribeMethod == UnsubscribeMethod.OnDisable) {
+				Unsubscribe();
+			}
+		}	 
+		
+		void OnDestroy() {
+			if (UnsubscribeMethod == UnsubscribeMethod.OnDestroy) {
+				Unsubscribe();
+			}
+		}
+		
+		void Subscribe() {
+			// Every call builds a new subscriber with a fresh Id. The arrays and handler are
+			// shared by reference.
+			subscriber = new EventerSubscriber();
+			subscriber.EventerTypes = EventerTypes;
+			subscriber.Handler = Handler;
+			
+			eventerBus = EventerBus.Instance;
+			eventerBus.AddSubscriber(subscriber);
+		}
+		
+		void Unsubscribe() {
+			eventerBus.RemoveSubscriber(subscriber);
+		}
+	}
+}

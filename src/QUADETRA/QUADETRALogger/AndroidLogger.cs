@@ -1,0 +1,53 @@
+using UnityEngine;
+
+namespace QUADETRA.QUADETRALogger {
+
+    /** Inherits from **ILogger**, this class sends the messages to the Android log. */
+    internal class AndroidLogger : ILogger {
+
+        /// <summary>
+        /// Read once when the instance is created, so later changes to the settings' tag do not
+        /// reach an existing logger.
+        /// </summary>
+        private string UnityAndroidTag = QUADETRAUtils.SettingsObject<LoggerSettings>.Instance.AndroidLogTag;
+
+        public void v(object msg) {
+
+            // The using block disposes the Java class handle after each call, so every message
+            // looks up android.util.Log again.
+            using (AndroidJavaClass javaClass = new AndroidJavaClass("android.util.Log")) {
+                // The cast requires msg to be a string or null; any other object throws
+                // InvalidCastException.
+                javaClass.CallStatic<int>("v", UnityAndroidTag, (string)msg);
+            }
+        }
+
+        public void d(object msg) {
+
+            using (AndroidJavaClass javaClass = new AndroidJavaClass("android.util.Log")) {
+                javaClass.CallStatic<int>("d", UnityAndroidTag, (string)msg);
+            }
+        }
+
+        public void i(object msg) {
+
+            using (AndroidJavaClass javaClass = new AndroidJavaClass("android.util.Log")) {
+                javaClass.CallStatic<int>("i", UnityAndroidTag, (string)msg);
+            }
+        }
+
+        public void w(object msg) {
+
+            using (AndroidJavaClass javaClass = new AndroidJavaClass("android.util.Log")) {
+                javaClass.CallStatic<int>("w", UnityAndroidTag, (string)msg);
+            }
+        }
+
+        public void e(object msg) {
+
+            using (AndroidJavaClass javaClass = new AndroidJavaClass("android.util.Log")) {
+                javaClass.CallStatic<int>("e", UnityAndroidTag, (string)msg);
+            }
+        }
+    }
+}
