@@ -326,7 +326,7 @@ public class Ball : MonoBehaviour
             SingletonGO<GameManager>.Instance.AddScore();
             SingletonGO<GameManager>.Instance.CheckActivateTetris();
             SingletonGO<GameManager>.Instance.CountFrenzy();
-            if (SingletonGO<GameManager>.Instance.gameState == GameState.Gameplay)
+            if (SingletonGO<GameManager>.Instance.gameState == GameManager.GameState.Game)
             {
                 SingletonGO<SoundManager>.Instance.PlaySound(SingletonGO<SoundManager>.Instance.wallHit, 0.7f);
             }

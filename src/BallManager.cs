@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using QUADETRA;
+using QUADETRAUtils = QUADETRA.QUADETRAUtils;
 
 public class BallManager : QUADETRAUtils.SingletonGO<BallManager>
 {

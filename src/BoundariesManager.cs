@@ -1,5 +1,6 @@
 using UnityEngine;
 using QUADETRA;
+using QUADETRAUtils = QUADETRA.QUADETRAUtils;
 
 public class BoundariesManager : QUADETRAUtils.SingletonGO<BoundariesManager>
 {

@@ -62,7 +62,7 @@ public class Cube : Obstacle
     {
         if (isPowerup)
         {
-            if (powerupType == Obstacle.PowerupType.One100Percent)
+            if (powerupType == Obstacle.PowerupType.Normal)
             {
                 obstacleSpriteRenderer.color = Color.white;
                 obstacleSpriteRenderer.DOColor(new Color(1, 1, 1, 0.5f), 0.3f).SetLoops(-1, LoopType.Yoyo);

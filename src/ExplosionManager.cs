@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using QUADETRA;
+using QUADETRAUtils = QUADETRA.QUADETRAUtils;
 
 /// <summary>
 /// Pools explosion effects and tracks them so they can be cancelled and recycled together on reset.

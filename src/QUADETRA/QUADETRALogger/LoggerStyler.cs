@@ -51,15 +51,16 @@ namespace QUADETRA.QUADETRALogger {
         /** Internal static **LoggerSettings** reference. */
         private static LoggerSettings loggerSettings = null;
 
-        /** This method returns the logger message unchanged. */
+        /** This method returns the logger message styled with the given properties. */
         public static object FormatMessage (Logger.Type loggerType, object message, params object[] loggerProperties) {
 
-            return message;
+            return FormatMessageByTypeProperties(loggerType, message, loggerProperties);
         }
 
+        /** This method returns the logger message wrapped in the tags of the given properties. */
         private static object FormatMessageByTypeProperties (Logger.Type loggerType, object message, params object[] loggerProperties) {
 
-            return message;
+            return FormatMessage(message, loggerProperties);
         }
 
         /// <summary>

@@ -1,0 +1,6 @@
+
+namespace QUADETRA.POAIAP {
+	public enum IAPProductType {
+		Consumable, NonConsumable
+	}
+}

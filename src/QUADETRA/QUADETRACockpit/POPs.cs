@@ -1,0 +1,9 @@
+
+namespace QUADETRA.QUADETRACockpit {
+	/// <summary>
+	/// Ad placements.
+	/// </summary>
+	public enum POPs {
+		G
+	}
+}

@@ -1,0 +1,6 @@
+
+namespace QUADETRA.QUADETRAEventerBus {
+	public enum EventerType {
+		Plain
+	}
+}
