@@ -39,8 +39,8 @@ public static class Commands
 				case "press": EngineHost.KeyDown(Key(w[1])); break;
 				case "release": EngineHost.KeyUp(Key(w[1])); break;
 				case "click": Click(w); break;
-				case "hit": EngineHost.Contact(Find(w[1]), Find(w[2])); break;
-				case "enter": EngineHost.Trigger(Find(w[1]), Find(w[2])); break;
+				case "hit": if (!EngineHost.Contact(Find(w[1]), Find(w[2]))) Console.WriteLine("no contact: " + line); break;
+				case "enter": if (!EngineHost.Trigger(Find(w[1]), Find(w[2]))) Console.WriteLine("no contact: " + line); break;
 				case "pause": EngineHost.ApplicationPause(true); break;
 				case "resume": EngineHost.ApplicationPause(false); break;
 				case "state": Console.WriteLine(State()); break;

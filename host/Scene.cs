@@ -17,13 +17,14 @@ public static class Scene
 		camera.tag = "MainCamera";
 		camera.transform.position = new Vector3(0f, 0f, -10f);
 		Camera cam = camera.AddComponent<Camera>();
-		cam.orthographic = true;
 		cam.orthographicSize = 10f;
 
 		GameObject[] screens = { Menu(), Gameover(), Tutorial(), GameUICanvas(), Banner(), StartTexts(), Rounds(), Frenzy(),
-			PleaseWaitCanvas(), PauseCanvas(), Touch(), BackgroundObject() };
+			PleaseWaitCanvas(), PauseCanvas(), Root("Touch", false, typeof(TouchManager)), BackgroundObject() };
+		GameObject ads = Root("AdsManager", false, typeof(AdsManager));
+		ads.tag = "AdsManager";
 		GameObject[] managers = { Boundaries(), Walls(), Root("BallManager", false, typeof(BallManager)), Sounds(),
-			Root("ExplosionManager", false, typeof(ExplosionManager)), Pool(), Ads() };
+			Root("ExplosionManager", false, typeof(ExplosionManager)), Pool(), ads };
 
 		GameObject gameManager = Root("GameManager", false, typeof(GameManager));
 		gameManager.GetComponent<GameManager>().wallParticle = Add(gameManager, "WallParticle", 0f, 0f, false).AddComponent<ParticleSystem>();
@@ -320,11 +321,6 @@ public static class Scene
 		return canvas;
 	}
 
-	static GameObject Touch()
-	{
-		return Root("Touch", false, typeof(TouchManager));
-	}
-
 	static GameObject BackgroundObject()
 	{
 		GameObject bg = Root("Background", false);
@@ -393,13 +389,6 @@ public static class Scene
 		return root;
 	}
 
-	static GameObject Ads()
-	{
-		GameObject ads = Root("AdsManager", false, typeof(AdsManager));
-		ads.tag = "AdsManager";
-		return ads;
-	}
-
 	// -------------------- the pool and its prefabs -------------------- //
 
 	static GameObject prefabs; // never activated: templates never wake and Find never sees them
@@ -414,12 +403,13 @@ public static class Scene
 		entries[60] = SecretArea("SecretAreaA", 3);
 		entries[61] = SecretArea("SecretAreaB", 4);
 		entries[62] = Explosion("ExplodeCube");
-		entries[63] = PowerUpAnimation();
+		entries[63] = Sprited("PowerUpAnimation", typeof(Animator), typeof(SelfRecycle));
 		entries[64] = BallPrefab(prefabs, "Ball", Ball.StartupMode.OnEnable, 0f, 0f);
 		entries[65] = BallPrefab(prefabs, "Ball", Ball.StartupMode.Manually, 0f, 0f);
-		entries[66] = TeleportHole();
+		entries[66] = Sprited("TeleportHole");
 		entries[67] = Explosion("ExplodeInitCube");
-		entries[68] = InitCubePrefab();
+		entries[68] = Sprited("InitCube", typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(InitCube));
+		entries[68].tag = "InitCube";
 
 		GameObject root = Root("ObjectPool", false, typeof(ObjectPool));
 		ObjectPool pool = root.GetComponent<ObjectPool>();
@@ -580,30 +570,11 @@ public static class Scene
 		return e;
 	}
 
-	static GameObject PowerUpAnimation()
+	static GameObject Sprited(string name, params Type[] components)
 	{
-		GameObject go = W(prefabs, "PowerUpAnimation");
+		GameObject go = W(prefabs, name);
 		Sr(go);
-		go.AddComponent<Animator>();
-		go.AddComponent<SelfRecycle>();
-		return go;
-	}
-
-	static GameObject TeleportHole()
-	{
-		GameObject go = W(prefabs, "TeleportHole");
-		Sr(go);
-		return go;
-	}
-
-	static GameObject InitCubePrefab()
-	{
-		GameObject go = W(prefabs, "InitCube");
-		go.tag = "InitCube";
-		go.AddComponent<Rigidbody2D>();
-		go.AddComponent<BoxCollider2D>();
-		Sr(go);
-		go.AddComponent<InitCube>();
+		foreach (Type t in components) go.AddComponent(t);
 		return go;
 	}
 }

@@ -26,25 +26,25 @@ public class ObjectPool : MonoBehaviour {
 		instance = this;
 	}
 
+	/// <summary>
+	/// Reuses a recycled copy of the prefab when one waits, placed before it is made active again,
+	/// else makes a new one there; either way it keeps its world place under the parent.
+	/// </summary>
 	internal GameObject Spawn(GameObject prefab, Transform parent, Vector3 position, Quaternion rotation) {
+		GameObject copy;
 		List<GameObject> copies;
 		if (waiting.TryGetValue(prefab, out copies) && copies.Count > 0) {
-			GameObject copy = copies[copies.Count - 1];
+			copy = copies[copies.Count - 1];
 			copies.RemoveAt(copies.Count - 1);
-			copy.transform.SetParent(parent);
 			copy.transform.position = position;
 			copy.transform.rotation = rotation;
-			copy.SetActive(true);
-			return copy;
+		} else {
+			copy = Object.Instantiate(prefab, position, rotation);
+			prefabOfCopy[copy] = prefab;
 		}
-		GameObject created = Object.Instantiate(prefab, position, rotation);
-		if (parent != null) {
-			created.transform.SetParent(parent);
-			created.transform.position = position;
-			created.transform.rotation = rotation;
-		}
-		prefabOfCopy[created] = prefab;
-		return created;
+		copy.transform.SetParent(parent);
+		copy.SetActive(true);
+		return copy;
 	}
 
 	/// <summary>
