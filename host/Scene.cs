@@ -36,7 +36,7 @@ public static class Scene
 		FacebookManager fb = facebook.GetComponent<FacebookManager>();
 		fb.pictureUrl = "https://example.com/picture.png";
 		fb.shareUrl = "https://example.com/share";
-		fb.appName = "Frenzy Ball";
+		fb.appName = "App name";
 		GameObject video = Root("RewardedVideo", true, typeof(RewardedVideoScript));
 		video.GetComponent<RewardedVideoScript>().videoButton = Btn(video, "VideoButton", 400f, -800f).gameObject;
 		GameObject[] services = { facebook, Root("GameServiceManager", false, typeof(GameServiceManager)), video,

@@ -21,6 +21,7 @@ public class RewardedVideoScript : MonoBehaviour
         adsManager = GameObject.FindGameObjectWithTag("AdsManager").GetComponent<AdsManager>();
         AdsManager.RewardedVideoFinishedEvent += VideoFinished;
         AdsManager.RewardedVideoStartedEvent += VideoStarted;
+        ShowVideoButton();
     }
 
     void OnDisable()

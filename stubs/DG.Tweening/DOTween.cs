@@ -169,7 +169,7 @@ namespace DG.Tweening
                 Startup();
             }
             MoveTo(position + dt);
-            if (IsComplete)
+            if (active && IsComplete)
             {
                 active = false;
                 DOTween.Remove(this);
@@ -496,25 +496,23 @@ namespace DG.Tweening
 
         public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false)
         {
-            // One offset per shake, each in a direction turned about half a turn (give or take
-            // the randomness) from the previous one, weakening to zero at the end.
+            // A path of n offsets from the start and back: each step points about half a turn
+            // (give or take the randomness) from the previous one and is weaker than it.
             int n = Math.Max(2, (int)(vibrato * duration));
-            var offsets = new Vector3[n + 1];
+            var path = new Vector3[n + 1];
             float angle = UnityEngine.Random.Range(0f, 360f);
-            for (int i = 0; i < n; i++)
+            for (int i = 1; i < n; i++)
             {
                 double r = angle * Math.PI / 180.0;
-                offsets[i] = new Vector3((float)Math.Cos(r), (float)Math.Sin(r), 0f) * (strength * (n - i) / n);
+                path[i] = new Vector3((float)Math.Cos(r), (float)Math.Sin(r), 0f) * (strength * (n - i) / n);
                 angle += 180f + UnityEngine.Random.Range(-randomness, randomness);
             }
-            offsets[n] = Vector3.zero;
             Vector3 from = Vector3.zero;
             return new Tweener(t, duration, () => from = t.localPosition, p =>
             {
                 float x = p * n;
                 int i = Math.Min((int)x, n - 1);
-                Vector3 a = i == 0 ? Vector3.zero : offsets[i - 1];
-                t.localPosition = Snap(from + a + (offsets[i] - a) * (x - i), snapping);
+                t.localPosition = Snap(from + path[i] + (path[i + 1] - path[i]) * (x - i), snapping);
             }).SetEase(Ease.Linear);
         }
 
