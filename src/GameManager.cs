@@ -565,6 +565,7 @@ public class GameManager : SingletonGO<GameManager>
 
         levelTimer = 11f;
         currLevelTime = 11f;
+        levelTimeToDeductCounter = 0;
 
         usedLevelsList.Clear();
     }

@@ -29,6 +29,7 @@ namespace UnityEngine
             Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Application.persistentDataPath = dataPath ?? Environment.GetEnvironmentVariable("GAME_DATA_PATH")
                 ?? Path.Combine(Path.GetTempPath(), "game-data");
+            Directory.CreateDirectory(Application.persistentDataPath); // the phone's app folder always exists
             AudioListener.volume = 1f;
             Social.Reset();
             PlayerPrefs.Load();

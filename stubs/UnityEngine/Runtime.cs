@@ -215,14 +215,17 @@ namespace UnityEngine
     }
 
     // The phone's Java side: android.util.Log calls print as log lines; other calls are printed and
-    // return the type's default, or a Java object standing for what the call returned.
+    // return the type's default, or a Java object standing for what the call returned; Intent's
+    // constants and java.io.File#exists answer as on the phone.
     public class AndroidJavaObject : IDisposable
     {
         protected readonly string className;
+        private readonly object[] constructorArgs;
 
         public AndroidJavaObject(string className, params object[] args)
         {
             this.className = className;
+            constructorArgs = args;
             if (!(this is AndroidJavaClass) && args != null) Print("new " + className, args);
         }
 
@@ -254,12 +257,17 @@ namespace UnityEngine
         public T GetStatic<T>(string fieldName)
         {
             Print(className + "." + fieldName, new object[0]);
+            // Intent's ACTION_ and EXTRA_ constants hold "android.intent.action.SEND" and the like.
+            int cut = fieldName.IndexOf('_');
+            if (typeof(T) == typeof(string) && className == "android.content.Intent" && cut > 0)
+                return (T)(object)("android.intent." + fieldName.Substring(0, cut).ToLowerInvariant() + "." + fieldName.Substring(cut + 1));
             return Result<T>(className + "." + fieldName);
         }
 
         public T Call<T>(string methodName, params object[] args)
         {
             Print(className + "#" + methodName, args);
+            if (className == "java.io.File" && methodName == "exists") return (T)(object)File.Exists((string)constructorArgs[0]);
             return Result<T>(className + "#" + methodName + "()");
         }
 
