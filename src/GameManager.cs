@@ -551,6 +551,7 @@ public class GameManager : SingletonGO<GameManager>
 
         isObstacles = false;
         canStartLevel = false;
+        isFirstRound = true;
         level = 0;
         round = 0;
         frenzyLevelCounter = 0;

@@ -114,7 +114,7 @@ public class GameRulesTests : GameTest
         Hit(6);
         Run("wait 1");
         Hit(1);
-        Run("wait 0.8");
+        Run("wait 1");
         Assert.True(shown.enabled);
         Run("wait 3");
         Assert.False(shown.enabled);
@@ -135,6 +135,11 @@ public class GameRulesTests : GameTest
         Assert.Contains("[AdsManager] ShowInterstitial", Since(ref mark));
         Assert.Contains("state: Tutorial score=0", State());
         Assert.Contains("screens=Tutorial,GameUI", State());
+        Run("touch 900 900", "wait 1", "lift", "wait 2", "hit InitCube(Clone) BottomWall", "wait 1");
+        Since(ref mark);
+        Hit(4);
+        // The new game's first level has the full length again.
+        Assert.Contains("Error: 11", Since(ref mark));
     }
 
     [Fact]
