@@ -8,7 +8,6 @@ public class Background : MonoBehaviour
 {
     private SpriteRenderer spriteRenderer;
     private Sequence flashSeq;
-    private bool isFlashing;
     private Color colorBeforeFlash;
 
     public void InitBackground()
@@ -49,22 +48,19 @@ public class Background : MonoBehaviour
     public void FlashBackground()
     {
         // A flash during a flash returns to the colour from before the first one.
-        if (!isFlashing)
+        if (!flashSeq.IsPlaying())
         {
             colorBeforeFlash = spriteRenderer.color;
         }
         flashSeq.Kill();
-        isFlashing = true;
         flashSeq = DOTween.Sequence();
         flashSeq.Append(spriteRenderer.DOColor(Color.white, 0.05f));
         flashSeq.Append(spriteRenderer.DOColor(colorBeforeFlash, 0.2f));
-        flashSeq.OnComplete(() => { isFlashing = false; });
     }
 
     void StopTweens()
     {
         flashSeq.Kill();
-        isFlashing = false;
         spriteRenderer.DOKill();
     }
 }

@@ -111,7 +111,6 @@ namespace UnityEngine
         public float startSpeed { get; set; }
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class Animator : Behaviour

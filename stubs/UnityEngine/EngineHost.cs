@@ -48,12 +48,6 @@ namespace UnityEngine
             for (int i = 0; i < Mathf.RoundToInt(seconds * 60f); i++) Engine.Frame();
         }
 
-        public static void SetScreen(int width, int height)
-        {
-            Screen.width = width;
-            Screen.height = height;
-        }
-
         public static void SetPlatform(RuntimePlatform platform) { Application.platform = platform; }
 
         public static void SetReachability(NetworkReachability reachability) { Application.internetReachability = reachability; }

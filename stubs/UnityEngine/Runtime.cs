@@ -22,7 +22,7 @@ namespace UnityEngine
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
-    public enum KeyCode { None, Space, Escape, UpArrow, DownArrow, RightArrow, LeftArrow }
+    public enum KeyCode { RightArrow = 275, LeftArrow = 276 }
 
     public struct Touch
     {
@@ -116,9 +116,9 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { WindowsEditor, OSXEditor, LinuxEditor, Android, IPhonePlayer }
+    public enum RuntimePlatform { LinuxEditor = 16, Android = 11 }
 
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork = 2 }
 
     public static class Application
     {
@@ -153,11 +153,7 @@ namespace UnityEngine
         private static void Set(string key, object value) { values[key] = JsonSerializer.SerializeToElement(value); }
 
         public static bool HasKey(string key) { return values.ContainsKey(key); }
-        public static void DeleteKey(string key) { values.Remove(key); }
-        public static void DeleteAll() { values.Clear(); }
         public static void SetInt(string key, int value) { Set(key, value); }
-        public static void SetFloat(string key, float value) { Set(key, value); }
-        public static void SetString(string key, string value) { Set(key, value); }
 
         public static int GetInt(string key, int defaultValue = 0)
         {
@@ -167,11 +163,6 @@ namespace UnityEngine
         public static float GetFloat(string key, float defaultValue = 0f)
         {
             return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.Number ? e.GetSingle() : defaultValue;
-        }
-
-        public static string GetString(string key, string defaultValue = "")
-        {
-            return values.TryGetValue(key, out JsonElement e) && e.ValueKind == JsonValueKind.String ? e.GetString() : defaultValue;
         }
     }
 
@@ -187,11 +178,8 @@ namespace UnityEngine
     {
         public sealed class LocalUser
         {
-            public bool authenticated { get; private set; }
-
             public void Authenticate(Action<bool> callback)
             {
-                authenticated = true;
                 Console.WriteLine("[leaderboard] local user signed in");
                 callback(true);
             }
