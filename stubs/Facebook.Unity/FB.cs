@@ -7,7 +7,6 @@ namespace Facebook.Unity {
 	public delegate void FacebookDelegate<T>(T result);
 
 	public interface ILoginResult {
-		string UserId { get; }
 	}
 
 	public static class FB {
@@ -48,7 +47,6 @@ namespace Facebook.Unity {
 		}
 
 		private class LoginResult : ILoginResult {
-			public string UserId { get { return "stand-in-user"; } }
 		}
 	}
 }
