@@ -5,17 +5,6 @@ using Xunit;
 /// <summary>Power-ups, darkness, losing, high scores, store, sound, pause and sharing (jobs 8-17).</summary>
 public class GameRulesTests : GameTest
 {
-    // Tap to play, close the tutorial, burst the intro cube on a wall: one ball in play.
-    void Play(string tap = "click MenuCanvas Menu.StartGame")
-    {
-        Run(tap, "wait 3", "touch 900 900", "wait 1", "lift", "wait 2", "hit InitCube(Clone) BottomWall", "wait 1");
-    }
-
-    void Hit(int times)
-    {
-        for (int i = 0; i < times; i++) Run("hit Ball(Clone) LeftWall");
-    }
-
     // In later levels: the round banner, then the level, then two hits activate the encounter.
     void NextLevel()
     {

@@ -46,6 +46,17 @@ public abstract class GameTest : IDisposable
         foreach (string line in lines) Commands.Execute(line);
     }
 
+    /// <summary>Tap to play, close the tutorial with a touch, burst the intro cube on a wall: one ball in play.</summary>
+    protected void Play(string tap = "click MenuCanvas Menu.StartGame")
+    {
+        Run(tap, "wait 3", "touch 900 900", "wait 0.1", "lift", "wait 2", "hit InitCube(Clone) BottomWall", "wait 1");
+    }
+
+    protected void Hit(int times)
+    {
+        for (int i = 0; i < times; i++) Run("hit Ball(Clone) LeftWall");
+    }
+
     protected string Output { get { return output.ToString(); } }
 
     /// <summary>What was printed since the mark, and a new mark.</summary>

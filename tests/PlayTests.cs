@@ -10,26 +10,19 @@ public class PlayTests : GameTest
 {
     static GameManager Gm { get { return GameManager.Instance; } }
 
-    // Menu, tutorial closed by a touch, then the game; the intro cube bursts on a wall into the first ball.
     void PlayToBall()
     {
         Start();
-        Run("click MenuCanvas Menu.StartGame", "wait 2.5", "touch 900 900", "wait 0.1", "lift", "wait 2",
-            "hit InitCube(Clone) BottomWall", "wait 0.5");
-    }
-
-    void Hits(int n)
-    {
-        for (int i = 0; i < n; i++) Run("hit Ball(Clone) LeftWall");
+        Play();
     }
 
     // After the level timer: a hit shows the round banner, a hit 0.5 s later starts the level, the next activates it.
     void NextLevel()
     {
         Run("wait 12");
-        Hits(1);
+        Hit(1);
         Run("wait 0.6");
-        Hits(2);
+        Hit(2);
     }
 
     // Every level range spawns the encounter at this pool index.
@@ -106,11 +99,11 @@ public class PlayTests : GameTest
     public void WallHitsScoreThenReadySetGoStartsTheFirstLevel()
     {
         PlayToBall();
-        Hits(3);
+        Hit(3);
         Assert.Equal(3, Gm.score);
         Assert.Equal(0, Gm.level);
         Assert.Contains(Gm.readySetGo.transform.Cast<Transform>(), t => t.gameObject.activeSelf);
-        Hits(1);
+        Hit(1);
         Run("state");
         Assert.Contains("score=4 best=0 level=1 round=0 shown=\"LEVEL: 1\"", Output);
         Assert.Contains("Error: 11", Output);
@@ -118,7 +111,7 @@ public class PlayTests : GameTest
         Assert.Equal(8.5f, BallManager.Instance.ballSpeed);
         Color32 cube = Cubes()[0].GetComponent<SpriteRenderer>().color, level = ColorManager.GetNextObstacleColor();
         Assert.Equal(new[] { level.r, level.g, level.b }, new[] { cube.r, cube.g, cube.b });
-        Hits(1);
+        Hit(1);
         Run("wait 5.5");
         Assert.InRange(Gm.gameUI.fillerBar.rectTransform.localScale.x, 0.45f, 0.55f);
     }
@@ -127,7 +120,7 @@ public class PlayTests : GameTest
     public void BallBreaksCubesWithARisingPitchAndExplosions()
     {
         PlayToBall();
-        Hits(5);
+        Hit(5);
         Cube[] cubes = Cubes();
         foreach (Cube c in cubes) c.powerupType = Obstacle.PowerupType.None;
         Run("wait 0.5", "hit Ball(Clone) Cube", "wait 0.1", "hit Ball(Clone) Cube", "wait 0.1");
@@ -203,7 +196,7 @@ public class PlayTests : GameTest
     public void LevelsTakeEachKindOnceAroundDarknessThenTheRoundFlipsAndTimesShorten()
     {
         PlayToBall();
-        Hits(5);
+        Hit(5);
         var kinds = new List<int> { Kind(Gm.currentObstacle.name) };
         for (int level = 2; level <= 7; level++)
         {
@@ -226,13 +219,13 @@ public class PlayTests : GameTest
     public void LaterLevelsWaitHalfASecondOfRoundBanner()
     {
         PlayToBall();
-        Hits(5);
+        Hit(5);
         Run("wait 12");
-        Hits(2);
+        Hit(2);
         Assert.Equal("2", GameObject.Find("RoundText").GetComponent<Text>().text);
         Assert.Equal(1, Gm.level);
         Run("wait 0.6");
-        Hits(1);
+        Hit(1);
         Assert.Equal(2, Gm.level);
         Assert.Equal("LEVEL: 2", Gm.gameUI.level.text);
     }
@@ -244,7 +237,7 @@ public class PlayTests : GameTest
     {
         PlayToBall();
         ForceEncounter(0);
-        Hits(5);
+        Hit(5);
         Run("wait 0.5");
         for (int i = 0; i < 3; i++)
         {
@@ -264,7 +257,7 @@ public class PlayTests : GameTest
     {
         PlayToBall();
         ForceEncounter(8);
-        Hits(5);
+        Hit(5);
         StagedHolder staged = Gm.currentObstacle.GetComponent<StagedHolder>();
         Cube follower = staged.stagedActivationObstacleHolders[0].obstacleCubes[0];
         Assert.False(follower.gameObject.activeSelf);
@@ -280,7 +273,7 @@ public class PlayTests : GameTest
     {
         PlayToBall();
         ForceEncounter(9);
-        Hits(5);
+        Hit(5);
         Run("wait 0.5", "enter Teleport Ball(Clone)");
         Teleport[] pads = Gm.currentObstacle.GetComponent<TeleportHolder>().teleportsArr;
         Vector3 ball = BallManager.Instance.ballsList[0].transform.position;
@@ -295,13 +288,13 @@ public class PlayTests : GameTest
     {
         PlayToBall();
         ForceEncounter(7);
-        Hits(5);
+        Hit(5);
         Run("wait 4.1");
         List<ObstacleHolder> shapes = Gm.currentObstacle.GetComponent<Tetris>().obstacleHoldersList;
         Assert.Equal(3, shapes.Count);
         Assert.True(shapes[0].transform.position.y < BoundariesManager.Instance.gameTop - 10f);
         Assert.Equal(2, shapes.Count(h => !h.isActivated));
-        Hits(1);
+        Hit(1);
         Assert.All(shapes, h => Assert.True(h.isActivated));
     }
 
@@ -310,7 +303,7 @@ public class PlayTests : GameTest
     {
         PlayToBall();
         ForceEncounter(2);
-        Hits(5);
+        Hit(5);
         Transform group = Gm.currentObstacle.transform.GetChild(0);
         float y = group.position.y;
         Run("wait 1");

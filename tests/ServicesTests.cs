@@ -33,7 +33,7 @@ public class ServicesTests : GameTest
     /// <summary>One game from the menu, lost with the given score once the levels have begun.</summary>
     void PlayAndLose(int score)
     {
-        Run("click MenuCanvas Menu.StartGame", "wait 3", "touch 900 900", "wait 1", "lift", "wait 2", "hit InitCube(Clone) BottomWall", "wait 1");
+        Play();
         for (int i = 0; i < 4; i++) Run("hit Ball(Clone) LeftWall", "wait 1");
         GameManager.Instance.score = score;
         Run("enter BottomBoundary Ball(Clone)", "wait 3");
