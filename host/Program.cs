@@ -79,6 +79,11 @@ public static class Commands
 	// click OBJECT COMPONENT.METHOD [ARG]
 	static void Click(string[] w)
 	{
+		if (Array.IndexOf(Scene.Wired, w[1] + " " + w[2]) < 0)
+		{
+			Console.WriteLine("click ignored: " + w[1] + " " + w[2] + " is not wired");
+			return;
+		}
 		GameObject go = Find(w[1]);
 		int dot = w[2].LastIndexOf('.');
 		Component c = Get(go, w[2].Substring(0, dot));

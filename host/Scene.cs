@@ -11,6 +11,16 @@ public static class Scene
 {
 	static readonly Sprite square = Art("Square");
 
+	// What the scene's buttons and taps are wired to, and the messages the ads SDK sends by name:
+	// the only things a click can run.
+	public static readonly string[] Wired = {
+		"MenuCanvas Menu.StartGame", "MenuCanvas Menu.ButtonAnimation",
+		"GameoverCanvas Gameover.StartGame", "GameoverCanvas Gameover.ButtonAnimation",
+		"RemoveAdsButton RemoveAdsButtonScript.ButtonClicked", "RestoreButton RestoreIAPButtonScript.ButtonClicked",
+		"ShareButton InviteButtonScript.ButtonClicked", "RewardedVideo RewardedVideoScript.ButtonClicked",
+		"SoundButton SoundButton.SetSound", "TapToContinue BannerTapToContinue.ActivatePauseFromBanner",
+		"Touch TouchManager.SetControlDirection", "GameManager GameManager.BannerClickedPause" };
+
 	public static void Load()
 	{
 		GameObject camera = Root("Main Camera", false);
@@ -37,9 +47,7 @@ public static class Scene
 		fb.pictureUrl = "https://example.com/picture.png";
 		fb.shareUrl = "https://example.com/share";
 		fb.appName = "App name";
-		GameObject video = Root("RewardedVideo", true, typeof(RewardedVideoScript));
-		video.GetComponent<RewardedVideoScript>().videoButton = Btn(video, "VideoButton", 400f, -800f).gameObject;
-		GameObject[] services = { facebook, Root("GameServiceManager", false, typeof(GameServiceManager)), video,
+		GameObject[] services = { facebook, Root("GameServiceManager", false, typeof(GameServiceManager)),
 			Root("MainThreadDispatch", false, typeof(MainThreadDispatchHelper)),
 			Root("ExtendedPlayerPrefs", false, typeof(ExtendedPlayerPrefsBehaviour)), Root("ImageSharing", false, typeof(ImageSharing)) };
 
@@ -214,6 +222,10 @@ public static class Scene
 
 		Buttons(holder, out g.removeAds, out g.removeAdsText, out g.leaderboard, out g.leaderboardText,
 			out g.moreGames, out g.moreGamesText, out g.sound, out g.restoreIAP);
+
+		// Each showing of the screen offers the video again.
+		GameObject video = Add(holder, "RewardedVideo");
+		video.AddComponent<RewardedVideoScript>().videoButton = Btn(video, "VideoButton", 400f, -800f).gameObject;
 		return canvas;
 	}
 
@@ -415,7 +427,7 @@ public static class Scene
 		ObjectPool pool = root.GetComponent<ObjectPool>();
 		pool.startupPools = new ObjectPool.StartupPool[entries.Length];
 		for (int i = 0; i < entries.Length; i++)
-			pool.startupPools[i] = new ObjectPool.StartupPool { size = 0, prefab = entries[i] };
+			pool.startupPools[i] = new ObjectPool.StartupPool { prefab = entries[i] };
 		return root;
 	}
 

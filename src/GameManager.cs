@@ -551,7 +551,6 @@ public class GameManager : SingletonGO<GameManager>
 
         isObstacles = false;
         canStartLevel = false;
-        isFirstRound = true;
         level = 0;
         round = 0;
         frenzyLevelCounter = 0;

@@ -1,6 +1,7 @@
 using UnityEngine;
 
 using System;
+using QUADETRA.QUADETRAUtils;
 
 public class RewardedVideoScript : MonoBehaviour
 {
@@ -56,9 +57,9 @@ public class RewardedVideoScript : MonoBehaviour
         if (finished)
             FlurryAnalytics.Instance().LogEvent("Rewarded Video for " + location + " completed");
 
-        // Volume is restored from the saved SoundOn value (default 1) whether or not the video
-        // finished, undoing the mute in VideoStarted.
-        AudioListener.volume = SecurePlayerPrefs.GetFloat("SoundOn", 1f, secureKey);
+        // Volume is restored from the sound setting whether or not the video finished, undoing the
+        // mute in VideoStarted.
+        AudioListener.volume = SingletonGO<SoundManager>.Instance.isOn ? 1f : 0f;
 
         if (RewardedVideoFinishedEvent != null)
             RewardedVideoFinishedEvent(finished);

@@ -131,6 +131,7 @@ public class WallManager : QUADETRA.QUADETRAUtils.SingletonGO<WallManager> {
 	}
 
 	public void ActivateWallFrenzy() {
+		CancelInvoke("DisableLargerWalls");
 		rightWall.FrenzyWall();
 		leftWall.FrenzyWall();
 		topWall.FrenzyWall();

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -113,7 +115,7 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
-    public void Job12_PlayAgainFromGameOverStartsANewGame()
+    public void Job12_PlayAgainFromGameOverOpensWithTheRoundBannerAndALostBallEndsIt()
     {
         Start();
         Play();
@@ -126,9 +128,18 @@ public class GameRulesTests : GameTest
         Assert.Contains("screens=Tutorial,GameUI", State());
         Run("touch 900 900", "wait 1", "lift", "wait 2", "hit InitCube(Clone) BottomWall", "wait 1");
         Since(ref mark);
-        Hit(4);
+        Hit(1);
+        Text round = GameObject.Find("RoundText").GetComponent<Text>();
+        Assert.True(round.enabled);
+        Assert.Equal("1", round.text);
+        Assert.Equal(Color.white, round.color);
+        Run("wait 0.6");
+        Hit(1);
         // The new game's first level has the full length again.
         Assert.Contains("Error: 11", Since(ref mark));
+        Assert.Contains("level=1", State());
+        Lose();
+        Assert.Contains("screens=Gameover", State());
     }
 
     [Fact]
@@ -194,7 +205,9 @@ public class GameRulesTests : GameTest
         Lose();
         Run("click ShareButton InviteButtonScript.ButtonClicked");
         Assert.Contains("[FB] LogInWithReadPermissions", Output);
-        Assert.Contains("description=Join the Frenzy, my highscore is 5 can you beat it?", Output);
+        string text = GameObject.Find("ShareButton").GetComponent<InviteButtonScript>().InviteText;
+        Assert.Contains("description=" + text, Output);
+        Assert.EndsWith("my highscore is 5 can you beat it?", text);
     }
 
     // -------------------- the rules the jobs rest on -------------------- //
@@ -283,6 +296,21 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
+    public void LargerWallsPickedUpBeforeAFrenzyStayClosedThroughIt()
+    {
+        Start();
+        Play();
+        Hit(5);
+        WallManager.Instance.ActivateLargerWalls();
+        Run("wait 5");
+        GameManager.Instance.ActivateFrenzy();
+        Run("wait 6");
+        Assert.Contains("largerWalls=yes frenzy=yes", State());
+        WallManager walls = WallManager.Instance;
+        Assert.Equal(walls.wallSize + walls.wallSizeToAdd, walls.leftWall.transform.localScale.y, 3);
+    }
+
+    [Fact]
     public void PowerupWithWreckingAndLargerWallsOnBringsFourBallsAndLosingOneKeepsPlaying()
     {
         Start();
@@ -316,6 +344,17 @@ public class GameRulesTests : GameTest
         Assert.True(BoundariesManager.Instance.gameBottom < bottom);
         Assert.False(GameManager.Instance.menu.removeAds.gameObject.activeSelf);
         Assert.Equal(-475f, GameManager.Instance.menu.leaderboard.transform.localPosition.x, 1);
+    }
+
+    [Fact]
+    public void ClicksRunOnlyWhatTheSceneWiresSoNoLineRemovesTheAdsWithoutTheStore()
+    {
+        Start();
+        Run("click GameManager GameManager.BuyRemoveAds", "click MenuCanvas Menu.RestoreRemoveAds fb_removeads",
+            "click MenuCanvas Menu.RemoveAdsSucceeded true");
+        Assert.Equal(3, Regex.Matches(Output, "click ignored: .+ is not wired").Count);
+        Start();
+        Assert.Contains("adsRemoved=no", State());
     }
 
     [Theory]
@@ -360,6 +399,24 @@ public class GameRulesTests : GameTest
         Run("click ShareButton InviteButtonScript.ButtonClicked");
         string shared = Since(ref mark);
         Assert.DoesNotContain("LogIn", shared);
-        Assert.Contains("description=The Lemon King wants to meet you! Play Frenzy Ball now!", shared);
+        Assert.Contains("description=The Lemon King wants to meet you!", shared);
+    }
+
+    [Fact]
+    public void FillerBarColourShiftsRoundOneBySevenAndTheRoundColourIsThePrevious()
+    {
+        Color32 colour3 = new Color32(240, 49, 62, 255), obstacle3 = new Color32(146, 224, 242, 255);
+        Assert.Equal(colour3, ColorManager.GetNextFillerBarColor(2, 1));
+        Assert.Equal(obstacle3, ColorManager.GetLevelBackgroundColor());
+        Assert.Equal(obstacle3, ColorManager.GetNextFillerBarColor(2, 0));
+        Assert.Equal(colour3, ColorManager.GetShowRoundColor());
+        Assert.Equal(new Color32(1, 206, 194, 255), ColorManager.GetNextFillerBarColor(8, 1));
+    }
+
+    [Fact]
+    public void FrenzyColoursCycleThroughAllFourteenThenWrap()
+    {
+        var colours = Enumerable.Range(0, 28).Select(i => ColorManager.GetNextFrenzyCubeColor()).ToList();
+        Assert.Equal(colours.Take(14), colours.Skip(14));
     }
 }

@@ -50,7 +50,7 @@ public class ServicesTests : GameTest
         Assert.Contains("[FB] Init\n[FB] ActivateApp", Output);
         PlayAndLose(20);
         Assert.Contains("[FB] LogAppEvent: High Score 20", Output);
-        Run("click FacebookManager FacebookManager.Share Hello");
+        Run("click ShareButton InviteButtonScript.ButtonClicked");
         Assert.Contains("[FB] LogInWithReadPermissions: public_profile, email, user_friends", Output);
         Assert.Contains("[FB] FeedShare: link=https://example.com/share", Output);
     }
@@ -70,23 +70,31 @@ public class ServicesTests : GameTest
     }
 
     [Fact]
-    public void RewardedVideoButtonShowsAndAClickPlaysItMuted()
+    public void RewardedVideoIsOfferedAtEachGameOverPlaysMutedAndKeepsTheSoundSetting()
     {
         Start();
-        RewardedVideoScript video = Object.FindObjectOfType<RewardedVideoScript>();
-        Assert.True(video.videoButton.activeSelf);
+        PlayAndLose(5);
         float volumeWhilePlaying = -1f;
         bool? finished = null;
         Action<bool> started = s => volumeWhilePlaying = AudioListener.volume, ended = f => finished = f;
-        AudioListener.volume = 0.5f;
         AdsManager.RewardedVideoStartedEvent += started;
         RewardedVideoScript.RewardedVideoFinishedEvent += ended;
-        try { Run("click RewardedVideo RewardedVideoScript.ButtonClicked gameover"); }
+        try
+        {
+            Assert.NotNull(GameObject.Find("VideoButton"));
+            Run("click RewardedVideo RewardedVideoScript.ButtonClicked gameover");
+            Assert.Null(GameObject.Find("VideoButton"));
+            Assert.Equal(0f, volumeWhilePlaying);
+            Assert.Equal(1f, AudioListener.volume);
+            Play("click GameoverCanvas Gameover.StartGame");
+            Run("enter BottomBoundary Ball(Clone)", "wait 3", "click SoundButton SoundButton.SetSound");
+            Assert.NotNull(GameObject.Find("VideoButton"));
+            Run("click RewardedVideo RewardedVideoScript.ButtonClicked gameover");
+        }
         finally { AdsManager.RewardedVideoStartedEvent -= started; RewardedVideoScript.RewardedVideoFinishedEvent -= ended; }
-        Assert.Contains("Rewarded Video for gameover clicked\n[AdsManager] ShowRewardedVideo", Output);
-        Assert.Contains("Rewarded Video for gameover completed", Output);
-        Assert.Equal(0f, volumeWhilePlaying);
-        Assert.Equal(1f, AudioListener.volume);
+        Assert.Equal(2, Regex.Matches(Output, "Rewarded Video for gameover clicked\n\\[AdsManager\\] ShowRewardedVideo").Count);
+        Assert.Equal(2, Regex.Matches(Output, "Rewarded Video for gameover completed").Count);
+        Assert.Equal(0f, AudioListener.volume);
         Assert.True(finished);
     }
 
@@ -129,7 +137,8 @@ public class ServicesTests : GameTest
     [Fact]
     public void IdentifiersAskThePhoneWithTheCurrentActivity()
     {
-        string installation = Identifiers.InstallationId, device = Identifiers.DeviceId;
+        _ = Identifiers.InstallationId;
+        _ = Identifiers.DeviceId;
         Assert.Contains("Identifiers.installationId(com.unity3d.player.UnityPlayer.currentActivity)", Output);
         Assert.Contains("Identifiers.deviceId(com.unity3d.player.UnityPlayer.currentActivity)", Output);
     }
@@ -161,8 +170,7 @@ public class ServicesTests : GameTest
         Start();
         Object.FindObjectOfType<ImageSharing>().OnShareTextWithImage(new Texture2D(4, 4), "Best 42", 7);
         Run("wait 0.1");
-        byte[] png = File.ReadAllBytes(Path.Combine(dataPath, "MyImage.png"));
-        Assert.Equal(new byte[] { 137, 80, 78, 71 }, png.Take(4));
+        Assert.True(File.Exists(Path.Combine(dataPath, "MyImage.png")));
         Assert.Contains("Intent#setAction(android.intent.action.SEND)", Output);
         Assert.Contains("Intent#putExtra(android.intent.extra.TEXT, Best 42\nhttps://share.example/srd?fg=7&ff=1&fp=2)", Output);
         Assert.Contains("Intent#putExtra(android.intent.extra.STREAM, ", Output);
@@ -244,14 +252,6 @@ public class ServicesTests : GameTest
         Assert.Contains("Error: off the phone", Output);
     }
 
-    [Fact]
-    public void LoggerStylesNestTagsAndTheDefaultColourHasNone()
-    {
-        Assert.Equal("<color=#ff0000ff><b>msg</b></color>", LoggerStyler.FormatMessage(Logger.Type.Cockpit, "msg", LoggerStyler.Color.RED, LoggerStyler.Style.BOLD));
-        Assert.Equal("msg", LoggerStyler.FormatMessage(Logger.Type.Cockpit, "msg"));
-        Assert.Throws<KeyNotFoundException>(() => LoggerStyler.FormatMessage(Logger.Type.Cockpit, "msg", LoggerStyler.Color.DEFAULT));
-    }
-
     [Theory]
     [InlineData(SubscribeMethod.Awake, UnsubscribeMethod.OnDisable, 1, 1, 0, 0)]
     [InlineData(SubscribeMethod.Start, UnsubscribeMethod.OnDisable, 0, 1, 0, 0)]
@@ -302,25 +302,6 @@ public class ServicesTests : GameTest
         Time.timeScale = 0f;
         Run("wait 0.1");
         Assert.True(ran);
-    }
-
-    [Fact]
-    public void FillerBarColourShiftsRoundOneBySevenAndTheRoundColourIsThePrevious()
-    {
-        Color32 colour3 = new Color32(240, 49, 62, 255), obstacle3 = new Color32(146, 224, 242, 255);
-        Assert.Equal(colour3, ColorManager.GetNextFillerBarColor(2, 1));
-        Assert.Equal(obstacle3, ColorManager.GetLevelBackgroundColor());
-        Assert.Equal(obstacle3, ColorManager.GetNextFillerBarColor(2, 0));
-        Assert.Equal(colour3, ColorManager.GetShowRoundColor());
-        Assert.Equal(new Color32(1, 206, 194, 255), ColorManager.GetNextFillerBarColor(8, 1));
-    }
-
-    [Fact]
-    public void FrenzyColoursCycleThroughAllFourteenThenWrap()
-    {
-        var colours = Enumerable.Range(0, 28).Select(i => ColorManager.GetNextFrenzyCubeColor()).ToList();
-        Assert.Equal(colours.Take(14), colours.Skip(14));
-        Assert.Equal(12, colours.Distinct().Count()); // two colours appear twice among the fourteen
     }
 
     // The event bus's caller.

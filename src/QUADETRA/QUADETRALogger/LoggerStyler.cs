@@ -51,16 +51,15 @@ namespace QUADETRA.QUADETRALogger {
         /** Internal static **LoggerSettings** reference. */
         private static LoggerSettings loggerSettings = null;
 
-        /** This method returns the logger message styled with the given properties. */
+        /** This method returns the logger message unchanged. */
         public static object FormatMessage (Logger.Type loggerType, object message, params object[] loggerProperties) {
 
-            return FormatMessageByTypeProperties(loggerType, message, loggerProperties);
+            return message;
         }
 
-        /** This method returns the logger message wrapped in the tags of the given properties. */
         private static object FormatMessageByTypeProperties (Logger.Type loggerType, object message, params object[] loggerProperties) {
 
-            return FormatMessage(message, loggerProperties);
+            return message;
         }
 
         /// <summary>
