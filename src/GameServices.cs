@@ -20,10 +20,5 @@ public class GameServices
             facebookManager.PostHighScoreEvent(score);
             facebookManager.PostGameCounterEvents();
         }
-
-        if (callback != null)
-        {
-            callback(gameServiceManager != null);
-        }
     }
 }

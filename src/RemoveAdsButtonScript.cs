@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using QUADETRA.POAIAP;
 
 public class RemoveAdsButtonScript : BaseInternetButtonScript
@@ -13,7 +12,7 @@ public class RemoveAdsButtonScript : BaseInternetButtonScript
         {
             OnRemoveAdsButtonClicked();
         }
-        QUADETRA.POAIAP.IAP.Purchase(IAPProductEnum.RemoveAds, (bool success) =>
+        IAP.Purchase(IAPProductEnum.RemoveAds, (bool success) =>
         {
             if (OnRemoveAdsPurchased != null)
             {

@@ -7,7 +7,6 @@ using Object = UnityEngine.Object;
 public class ObjectPool : MonoBehaviour {
 	[Serializable]
 	public class StartupPool {
-		public int size;
 		public GameObject prefab;
 	}
 

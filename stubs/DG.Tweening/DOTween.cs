@@ -12,7 +12,7 @@ namespace DG.Tweening
 
     public enum LoopType { Restart, Yoyo }
 
-    public enum RotateMode { Fast, LocalAxisAdd }
+    public enum RotateMode { LocalAxisAdd }
 
     /// <summary>
     /// Keeps the running (top-level) tweens and advances them once a frame through a hidden
@@ -48,11 +48,11 @@ namespace DG.Tweening
 
         internal static void Remove(Tween t) => tweens.Remove(t);
 
-        internal static void KillTarget(object target, bool complete)
+        internal static void KillTarget(object target)
         {
             foreach (var t in tweens.ToArray())
                 if (ReferenceEquals(t.target, target))
-                    t.KillTween(complete);
+                    t.KillTween();
         }
 
         internal static void Tick()
@@ -152,7 +152,7 @@ namespace DG.Tweening
                 return;
             if (TargetGone)
             {
-                KillTween(false);
+                KillTween();
                 return;
             }
             if (delayElapsed < delay)
@@ -218,22 +218,12 @@ namespace DG.Tweening
             Render(DOTween.Evaluate(ease, lt / d));
         }
 
-        internal void KillTween(bool complete)
+        internal void KillTween()
         {
             if (!active || parent != null)
                 return;
             active = false;
             DOTween.Remove(this);
-            if (!complete || loops < 0)
-                return;
-            if (!started)
-            {
-                started = true;
-                Startup();
-            }
-            MoveTo(Duration * loops);
-            if (onComplete != null)
-                onComplete();
         }
 
         internal void RestartTween()
@@ -391,7 +381,7 @@ namespace DG.Tweening
         public static void Kill(this Tween t, bool complete = false)
         {
             if (t != null)
-                t.KillTween(complete);
+                t.KillTween();
         }
 
         public static T Pause<T>(this T t) where T : Tween
@@ -479,20 +469,20 @@ namespace DG.Tweening
 
         // ---- Transform: local position ----
 
-        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration, bool snapping = false)
+        public static Tweener DOLocalMove(this Transform t, Vector3 endValue, float duration)
         {
             Vector3 from = Vector3.zero;
             return new Tweener(t, duration, () => from = t.localPosition,
-                p => t.localPosition = Snap(from + (endValue - from) * p, snapping));
+                p => t.localPosition = from + (endValue - from) * p);
         }
 
-        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration, bool snapping = false) =>
+        public static Tweener DOLocalMoveX(this Transform t, float endValue, float duration) =>
             To(t, duration, endValue, () => t.localPosition.x,
-                x => t.localPosition = new Vector3(Snap(x, snapping), t.localPosition.y, t.localPosition.z));
+                x => t.localPosition = new Vector3(x, t.localPosition.y, t.localPosition.z));
 
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false) =>
             To(t, duration, endValue, () => t.localPosition.y,
-                y => t.localPosition = new Vector3(t.localPosition.x, Snap(y, snapping), t.localPosition.z));
+                y => t.localPosition = new Vector3(t.localPosition.x, y, t.localPosition.z));
 
         public static Tweener DOShakePosition(this Transform t, float duration, float strength = 1f, int vibrato = 10, float randomness = 90f, bool snapping = false)
         {
@@ -512,30 +502,20 @@ namespace DG.Tweening
             {
                 float x = p * n;
                 int i = Math.Min((int)x, n - 1);
-                t.localPosition = Snap(from + path[i] + (path[i + 1] - path[i]) * (x - i), snapping);
+                t.localPosition = from + path[i] + (path[i + 1] - path[i]) * (x - i);
             }).SetEase(Ease.Linear);
         }
 
         // ---- Transform: rotation ----
 
-        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOLocalRotate(this Transform t, Vector3 endValue, float duration, RotateMode mode)
         {
-            if (mode == RotateMode.LocalAxisAdd)
-            {
-                Quaternion start = Quaternion.identity;
-                return new Tweener(t, duration, () => start = t.localRotation,
-                    p => t.localRotation = start * Quaternion.Euler(endValue * p));
-            }
-            Vector3 from = Vector3.zero;
-            Vector3 by = Vector3.zero;
-            return new Tweener(t, duration, () =>
-            {
-                from = t.localEulerAngles;
-                by = new Vector3(Turn(from.x, endValue.x), Turn(from.y, endValue.y), Turn(from.z, endValue.z));
-            }, p => t.localEulerAngles = from + by * p);
+            Quaternion start = Quaternion.identity;
+            return new Tweener(t, duration, () => start = t.localRotation,
+                p => t.localRotation = start * Quaternion.Euler(endValue * p));
         }
 
-        public static Tweener DOBlendableLocalRotateBy(this Transform t, Vector3 byValue, float duration, RotateMode mode = RotateMode.Fast)
+        public static Tweener DOBlendableLocalRotateBy(this Transform t, Vector3 byValue, float duration, RotateMode mode)
         {
             // Adds only the change since the last step, so other rotations can run alongside.
             float done = 0f;
@@ -576,7 +556,7 @@ namespace DG.Tweening
 
         // ---- Killing by target ----
 
-        public static void DOKill(this Component c, bool complete = false) => DOTween.KillTarget(c, complete);
+        public static void DOKill(this Component c, bool complete = false) => DOTween.KillTarget(c);
 
         // ---- Helpers ----
 
@@ -593,21 +573,5 @@ namespace DG.Tweening
 
         static Color Lerp(Color a, Color b, float p) =>
             new Color(Lerp(a.r, b.r, p), Lerp(a.g, b.g, p), Lerp(a.b, b.b, p), Lerp(a.a, b.a, p));
-
-        static float Snap(float v, bool snapping) => snapping ? (float)Math.Round(v) : v;
-
-        static Vector3 Snap(Vector3 v, bool snapping) =>
-            snapping ? new Vector3(Snap(v.x, true), Snap(v.y, true), Snap(v.z, true)) : v;
-
-        /// <summary>The shortest turn in degrees from one angle to another.</summary>
-        static float Turn(float from, float to)
-        {
-            float d = (to - from) % 360f;
-            if (d > 180f)
-                d -= 360f;
-            else if (d < -180f)
-                d += 360f;
-            return d;
-        }
     }
 }

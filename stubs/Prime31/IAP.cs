@@ -44,13 +44,9 @@ namespace Prime31 {
 		}
 
 		/// <summary>
-		/// Calls back once with the id of each owned item.
+		/// Named only by the SDK's iOS restore, which nothing calls; it does nothing.
 		/// </summary>
 		public static void restoreCompletedTransactions(Action<string> completionHandler) {
-			Debug.Log("[Prime31 IAP] restoreCompletedTransactions");
-			foreach (GooglePurchase item in androidPurchasedItems) {
-				completionHandler(item.productId);
-			}
 		}
 
 		private static void Purchase(string productId, bool owned, Action<bool, string> completionHandler) {

@@ -109,14 +109,12 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float startSpeed { get; set; }
-        public bool isPlaying { get; private set; }
-        public void Play() { isPlaying = true; }
+        public void Play() { }
     }
 
     public class Animator : Behaviour
     {
-        public string playing { get; private set; }
-        public void Play(string stateName, int layer, float normalizedTime) { playing = stateName; }
+        public void Play(string stateName, int layer, float normalizedTime) { }
     }
 
     public class Sprite : Object { }
@@ -135,16 +133,15 @@ namespace UnityEngine
         public bool loop { get; set; }
         public float volume { get; set; } = 1f;
         public float pitch { get; set; } = 1f;
-        public bool isPlaying { get; private set; }
 
         private void Print(string what, AudioClip played)
         {
             Console.WriteLine("[audio] " + what + " " + (played == null ? "nothing" : played.name) + (loop ? " (loop)" : "") + " pitch " + pitch.ToString("0.0", System.Globalization.CultureInfo.InvariantCulture));
         }
 
-        public void Play() { isPlaying = true; Print("play", clip); }
-        public void Stop() { isPlaying = false; Print("stop", clip); }
-        public void Pause() { isPlaying = false; Print("pause", clip); }
+        public void Play() { Print("play", clip); }
+        public void Stop() { Print("stop", clip); }
+        public void Pause() { Print("pause", clip); }
         public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { Print("play once", oneShot); }
     }
 

@@ -140,7 +140,7 @@ namespace UnityEngine
         }
 
         // Copies a whole object tree; references inside the tree point at the copies.
-        internal static T Clone<T>(T original, Vector3? position, Quaternion? rotation) where T : Object
+        internal static T Clone<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             GameObject source = original is Component c ? c.gameObject : original as GameObject;
             var map = new Dictionary<Object, Object>();
@@ -148,8 +148,8 @@ namespace UnityEngine
             foreach (var pair in map.ToArray())
                 if (pair.Key is Component from && !(from is Transform)) CopyFields(from, (Component)pair.Value, map);
             copy.name = source.name + "(Clone)";
-            copy.transform.localPositionField = position ?? source.transform.position;
-            copy.transform.localRotationField = rotation ?? source.transform.rotation;
+            copy.transform.localPositionField = position;
+            copy.transform.localRotationField = rotation;
             roots.Add(copy);
             if (copy.activeSelf) ActiveChanged(copy, true);
             return (T)map[original];

@@ -39,11 +39,6 @@ namespace UnityEngine
             else obj.destroyed = true;
         }
 
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return Engine.Clone(original, null, null);
-        }
-
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
             return Engine.Clone(original, position, rotation);
@@ -68,8 +63,6 @@ namespace UnityEngine
         public int layer { get; set; }
         public string tag { get { return tagField; } set { tagField = value; } }
         public GameObject gameObject { get { return this; } }
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] componentTypes) : this(name, componentTypes.Contains(typeof(RectTransform)))
         {
@@ -114,8 +107,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
 
-        public Component GetComponent(Type type) { return components.FirstOrDefault(type.IsInstanceOfType); }
-
         public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
 
         public T[] GetComponentsInChildren<T>(bool includeInactive = false)
@@ -150,10 +141,8 @@ namespace UnityEngine
         public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
 
         public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
-        public Component GetComponent(Type type) { return gameObject.GetComponent(type); }
         public T[] GetComponents<T>() { return gameObject.GetComponents<T>(); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObject.GetComponentsInChildren<T>(includeInactive); }
-        public void SendMessage(string methodName, object value = null) { gameObject.SendMessage(methodName, value); }
     }
 
     public class Behaviour : Component
@@ -187,8 +176,6 @@ namespace UnityEngine
             Engine.invokes.Add(new Engine.PendingInvoke(this, methodName, Time.time + time, repeatRate));
         }
 
-        public void CancelInvoke() { Engine.invokes.RemoveAll(i => i.target == this); }
-
         public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.target == this && i.method == methodName); }
 
         public Coroutine StartCoroutine(IEnumerator routine)
@@ -206,8 +193,6 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) { Engine.coroutines.RemoveAll(c => c.owner == this && c.routine == routine); }
 
-        public void StopCoroutine(Coroutine coroutine) { Engine.coroutines.Remove(coroutine); }
-
         public void StopAllCoroutines() { Engine.coroutines.RemoveAll(c => c.owner == this); }
     }
 
@@ -222,7 +207,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return localPositionField; } set { localPositionField = value; } }
         public Quaternion localRotation { get { return localRotationField; } set { localRotationField = value; } }
         public Vector3 localScale { get { return localScaleField; } set { localScaleField = value; } }
-        public Vector3 localEulerAngles { get { return localRotationField.eulerAngles; } set { localRotationField = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -238,7 +222,7 @@ namespace UnityEngine
 
         public Vector3 lossyScale { get { return parentField == null ? localScaleField : Vector3.Scale(parentField.lossyScale, localScaleField); } }
 
-        public Transform parent { get { return parentField; } set { SetParent(value); } }
+        public Transform parent { get { return parentField; } }
 
         public Transform GetChild(int index) { return children[index]; }
 

@@ -173,7 +173,7 @@ namespace UnityEngine
         public static void LogError(object message) { Console.WriteLine("Error: " + message); }
     }
 
-    // The leaderboard service: the local user signs in, reported scores are kept and printed.
+    // The leaderboard service: the local user signs in, reported scores are printed.
     public static class Social
     {
         public sealed class LocalUser
@@ -186,11 +186,9 @@ namespace UnityEngine
         }
 
         public static LocalUser localUser { get; private set; } = new LocalUser();
-        internal static readonly List<KeyValuePair<string, long>> reportedScores = new List<KeyValuePair<string, long>>();
 
         public static void ReportScore(long score, string board, Action<bool> callback)
         {
-            reportedScores.Add(new KeyValuePair<string, long>(board, score));
             Console.WriteLine("[leaderboard] score " + score + " reported to " + board);
             callback(true);
         }
@@ -198,7 +196,6 @@ namespace UnityEngine
         internal static void Reset()
         {
             localUser = new LocalUser();
-            reportedScores.Clear();
         }
     }
 
@@ -239,8 +236,6 @@ namespace UnityEngine
             Print(className + "." + methodName, args);
             return Result<T>(className + "." + methodName + "()");
         }
-
-        public void CallStatic(string methodName, params object[] args) { Print(className + "." + methodName, args); }
 
         public T GetStatic<T>(string fieldName)
         {

@@ -1,4 +1,3 @@
-
 namespace QUADETRA.POAIAP {
 	/// <summary>
 	/// The products on sale. Each needs an entry in the product id and type dictionaries.

@@ -1,4 +1,3 @@
-
 namespace QUADETRA.POAIAP {
 	public enum IAPProductType {
 		Consumable, NonConsumable

@@ -1,4 +1,3 @@
-
 namespace QUADETRA.QUADETRACockpit {
 	/// <summary>
 	/// Ad placements.

@@ -1,4 +1,3 @@
-
 namespace QUADETRA.QUADETRAEventerBus {
 	public enum EventerType {
 		Plain

@@ -1,4 +1,3 @@
-
 namespace QUADETRA.QUADETRAEventerBus {
 	/// <summary>
 	/// An event sent through the bus. Its type picks the subscribers that receive it.

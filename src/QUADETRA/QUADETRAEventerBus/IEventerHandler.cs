@@ -1,4 +1,3 @@
-
 namespace QUADETRA.QUADETRAEventerBus {
 	/// <summary>
 	/// Receives the events of the types its subscriber listens to.

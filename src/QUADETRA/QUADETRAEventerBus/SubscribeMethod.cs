@@ -1,4 +1,3 @@
-
 namespace QUADETRA.QUADETRAEventerBus {
 	/// <summary>
 	/// The lifecycle message on which a controller subscribes.

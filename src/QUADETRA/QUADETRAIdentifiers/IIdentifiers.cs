@@ -1,4 +1,3 @@
-
 namespace QUADETRA.QUADETRAIdentifiers {
 	/// <summary>
 	/// Source of the ids that Identifiers hands out.

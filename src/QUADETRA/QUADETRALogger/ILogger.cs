@@ -1,4 +1,3 @@
-
 namespace QUADETRA.QUADETRALogger {
 
     /** One method per log level: verbose, debug, info, warning, error. */

@@ -1,4 +1,3 @@
-
 namespace QUADETRA.QUADETRAUtils {
 	/// <summary>
 	/// Settings with the values written in code. Instance is made on first use, then

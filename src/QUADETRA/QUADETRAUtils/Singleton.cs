@@ -1,4 +1,3 @@
-
 namespace QUADETRA.QUADETRAUtils {
 	/// <summary>
 	/// Plain object made on first use of Instance and kept afterwards.

@@ -1,4 +1,3 @@
-
 namespace QUADETRA.QUADETRALoom.Internal {
 	public static class UnityActivityWatchdog {
 		/// <summary>
