@@ -9,8 +9,4 @@ public static class SecurePlayerPrefs {
 	public static void SetInt(string key, int value, string secureKey) {
 		PlayerPrefs.SetInt(key, value);
 	}
-
-	public static float GetFloat(string key, float defaultValue, string secureKey) {
-		return PlayerPrefs.GetFloat(key, defaultValue);
-	}
 }
