@@ -21,6 +21,8 @@ public class BannerPlaceholder : MonoBehaviour
 	public void BringBanner()
 	{
 		logo.enabled = true;
+		// A fade-out still running from DisableBanner would hide the logo when it completes.
+		logo.DOKill();
 		logo.DOFade(1.0f, 0.5f);
 		background.DOFade(1.0f, 0.5f);
 		//

@@ -12,6 +12,7 @@ public class BestAnimator : MonoBehaviour
 	/// Captured once in Awake because ActivateBest zeroes the scale before growing it back.
 	/// </summary>
 	private Vector3		bestScore_originalScale;
+	private Vector3		highscore_originalPosition;
 
 	private Tweener highscoreFadeTween;
 	private Tweener highscoreMoveTween;
@@ -20,6 +21,7 @@ public class BestAnimator : MonoBehaviour
 	void Awake()
 	{
 		bestScore_originalScale = bestScore.transform.localScale;
+		highscore_originalPosition = highscore.transform.localPosition;
 	}
 
 	public void InitBest()
@@ -33,9 +35,9 @@ public class BestAnimator : MonoBehaviour
 		//
 		highscore.color = new Color(1.0f, 1.0f, 1.0f, 0.0f);
 		// The 1-unit drop is undone by the move tween, so the label rises into its original place.
-		highscore.transform.localPosition = new Vector3 (highscore.transform.localPosition.x, highscore.transform.localPosition.y - 1.0f, highscore.transform.localPosition.z);
+		highscore.transform.localPosition = new Vector3 (highscore_originalPosition.x, highscore_originalPosition.y - 1.0f, highscore_originalPosition.z);
 		highscoreFadeTween = highscore.DOFade(1.0f, 0.2f);
-		highscoreMoveTween = highscore.transform.DOLocalMoveY( highscore.transform.localPosition.y + 1.0f, 0.2f );
+		highscoreMoveTween = highscore.transform.DOLocalMoveY( highscore_originalPosition.y, 0.2f );
 		//
 		bestScore.transform.localScale = Vector3.zero;
 		bestScore.text = SavedParameters.GetInt("Highscore").ToString();

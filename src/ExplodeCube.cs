@@ -9,10 +9,14 @@ using QUADETRA.QUADETRAUtils;
 public class ExplodeCube : MonoBehaviour
 {
     private Rigidbody2D[] cubeBodies;
+    private Vector3[] cubePositions;
+    private Vector3[] cubeScales;
 
     void Awake()
     {
         cubeBodies = GetComponentsInChildren<Rigidbody2D>();
+        cubePositions = System.Array.ConvertAll(cubeBodies, cubeBody => cubeBody.transform.localPosition);
+        cubeScales = System.Array.ConvertAll(cubeBodies, cubeBody => cubeBody.transform.localScale);
     }
 
     void OnEnable()
@@ -60,7 +64,7 @@ public class ExplodeCube : MonoBehaviour
         transform.localRotation = explosionRotation;
         foreach (Rigidbody2D cubeBody in cubeBodies)
         {
-            // Each piece shrinks to a random size no larger than its current scale.
+            // Each piece shrinks to a random size no larger than its original scale.
             float scaleVal = Random.Range(0.1f, cubeBody.transform.localScale.x);
             cubeBody.gravityScale = Random.Range(1, 5);
             CubeFall(cubeBody, explosionColor, scaleVal);
@@ -100,12 +104,20 @@ public class ExplodeCube : MonoBehaviour
 
     public void InitExplosion()
     {
-        // Rotation and kinematic pieces are restored on each reuse because DoExplodeCube rotates
-        // the root and all explosions free the pieces.
+        // Rotation, kinematic pieces and their places, speeds and sizes are restored on each
+        // reuse because DoExplodeCube rotates the root and all explosions free, move and scale the
+        // pieces; a fade or scale still pending from a cleared explosion is dropped.
         transform.localRotation = Quaternion.identity;
-        foreach (Rigidbody2D cubeBody in cubeBodies)
+        for (int i = 0; i < cubeBodies.Length; i++)
         {
+            Rigidbody2D cubeBody = cubeBodies[i];
             cubeBody.isKinematic = true;
+            cubeBody.velocity = Vector2.zero;
+            cubeBody.angularVelocity = 0f;
+            cubeBody.transform.DOKill();
+            cubeBody.GetComponent<SpriteRenderer>().DOKill();
+            cubeBody.transform.localPosition = cubePositions[i];
+            cubeBody.transform.localScale = cubeScales[i];
         }
     }
 

@@ -90,6 +90,9 @@ public class FrenzyHolder : MonoBehaviour
 		//
 		foreach(GameObject child in currentFrenzySequenceStringList){
 			child.SetActive(false);
+			if(currentFrenzySequenceType == BLINKY){
+				child.GetComponent<Image>().DOKill();
+			}
 		}
 		//
 		currentFrenzySequenceStringList.Clear();
@@ -137,7 +140,7 @@ public class FrenzyHolder : MonoBehaviour
 		currentFrenzySequenceStringList[currentFrenzySequenceCounter].SetActive(true);
 		//
 		if(currentFrenzySequenceType == BLINKY){
-			// Each blinky step replaces the field, so only the latest tween is killed on disable.
+			// Each blinky step replaces the field; disable also stops the fades of earlier steps.
 			blinkyTweener = currentFrenzySequenceStringList[currentFrenzySequenceCounter].GetComponent<Image>()
 				.DOColor(new Color(1.0f, 1.0f, 1.0f, 0.0f), 0.3f).SetLoops(-1, LoopType.Yoyo);
 		}

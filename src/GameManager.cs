@@ -543,10 +543,13 @@ public class GameManager : SingletonGO<GameManager>
         BallManager.Instance.ResetBallManager();
         if(isDarkness) { DisableDarkness(); }
 
-        // Pending invokes are cancelled so that a secret or darkness effect cannot fire after the
-        // game has ended.
+        // Pending invokes are cancelled so that a secret, darkness or frenzy flash effect cannot
+        // fire after the game has ended.
         CancelInvoke("DoSecret");
         CancelInvoke("DoTheDarkness");
+        frenzyHolder.CancelInvoke("ActivateRandomFrenzySequence");
+        frenzyHolder.CancelInvoke("DisableRandomFrenzySequence");
+        frenzyHolder.DisableRandomFrenzySequence();
         BallManager.Instance.CancelInvoke("UnpauseBalls");
 
         isObstacles = false;

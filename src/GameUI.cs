@@ -74,6 +74,7 @@ public class GameUI : MonoBehaviour
 		if(DOTween.IsTweening(fillerBar)){
 			fillerBar.DOKill();
 		}
+		fillerBar.transform.DOKill();
 		//
 		fillerBarBG.DOFade(0.0f, 0.5f);
 		fillerBar.DOFade(0.0f, 0.5f);

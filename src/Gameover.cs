@@ -93,17 +93,16 @@ public class Gameover : MonoBehaviour
         if (SavedParameters.GetBool("RemoveAds"))
         {
             SetRestoreIAP(false);
+            // Buttons are shifted relative to their current position, not set absolutely:
+            // leaderboard 175 left and more games 175 right, once, while the remove-ads button
+            // still shows; it stays hidden after, so later showings keep the shifted layout.
+            float shift = removeAds.gameObject.activeSelf ? 175f : 0f;
             removeAds.gameObject.SetActive(false);
             removeAdsText.gameObject.SetActive(false);
-            // Buttons are shifted relative to their current position, not set absolutely. Each
-            // pass through this branch moves leaderboard 175 further left and more games 175
-            // further right. With the purchase already made, the layout relies on the holder's
-            // positions being reset between showings.
-            leaderboard.transform.localPosition = new Vector3(leaderboard.transform.localPosition.x - 175f, leaderboard.transform.localPosition.y, leaderboard.transform.localPosition.z);
-            // The z value comes from leaderboard, not leaderboardText.
-            leaderboardText.transform.localPosition = new Vector3(leaderboardText.transform.localPosition.x - 175f, leaderboardText.transform.localPosition.y, leaderboard.transform.localPosition.z);
-            moreGames.transform.localPosition = new Vector3(moreGames.transform.localPosition.x + 175f, moreGames.transform.localPosition.y, moreGames.transform.localPosition.z);
-            moreGamesText.transform.localPosition = new Vector3(moreGamesText.transform.localPosition.x + 175f, moreGamesText.transform.localPosition.y, moreGamesText.transform.localPosition.z);
+            leaderboard.transform.localPosition = new Vector3(leaderboard.transform.localPosition.x - shift, leaderboard.transform.localPosition.y, leaderboard.transform.localPosition.z);
+            leaderboardText.transform.localPosition = new Vector3(leaderboardText.transform.localPosition.x - shift, leaderboardText.transform.localPosition.y, leaderboardText.transform.localPosition.z);
+            moreGames.transform.localPosition = new Vector3(moreGames.transform.localPosition.x + shift, moreGames.transform.localPosition.y, moreGames.transform.localPosition.z);
+            moreGamesText.transform.localPosition = new Vector3(moreGamesText.transform.localPosition.x + shift, moreGamesText.transform.localPosition.y, moreGamesText.transform.localPosition.z);
         }
         else
         {

@@ -74,8 +74,7 @@ public class Menu : MonoBehaviour
             // Relative shifts: every pass through this branch moves the buttons another 175 units,
             // so the layout relies on positions being reset between openings.
             leaderboard.transform.localPosition = new Vector3(leaderboard.transform.localPosition.x - 175f, leaderboard.transform.localPosition.y, leaderboard.transform.localPosition.z);
-            // The z value comes from leaderboard, not leaderboardText.
-            leaderboardText.transform.localPosition = new Vector3(leaderboardText.transform.localPosition.x - 175f, leaderboardText.transform.localPosition.y, leaderboard.transform.localPosition.z);
+            leaderboardText.transform.localPosition = new Vector3(leaderboardText.transform.localPosition.x - 175f, leaderboardText.transform.localPosition.y, leaderboardText.transform.localPosition.z);
             moreGames.transform.localPosition = new Vector3(moreGames.transform.localPosition.x + 175f, moreGames.transform.localPosition.y, moreGames.transform.localPosition.z);
             moreGamesText.transform.localPosition = new Vector3(moreGamesText.transform.localPosition.x + 175f, moreGamesText.transform.localPosition.y, moreGamesText.transform.localPosition.z);
         }

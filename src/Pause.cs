@@ -79,8 +79,8 @@ public class Pause : MonoBehaviour {
 			three.enabled = true;
 			
 			pauseSeq = DOTween.Sequence ();
-			// A very large timeScale on this sequence alone makes it play at any Time.timeScale,
-			// including zero while the game is paused.
+			// A timeScale of 10000 on this sequence alone makes it play in real time while the game
+			// is paused at a Time.timeScale of 0.0001.
 			pauseSeq.timeScale = 10000;
 			pauseSeq.Append (background.DOFade (0.8f, 0.25f));
 			// Each number fades in over 0.5 s and is hidden when done, so the next number shows

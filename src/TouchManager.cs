@@ -70,12 +70,12 @@ public class TouchManager : MonoBehaviour
                     }
                 }
 
-                if(touch.phase == TouchPhase.Ended)
+                if(touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled)
                 {
                     Vector3 location = Camera.main.ScreenToWorldPoint(touch.position);
                     SetLastDirection(location.x);
-                    // Any finger that lifts stops the walls, even when another finger is still
-                    // down.
+                    // Any finger that lifts or is cancelled stops the walls, even when another
+                    // finger is still down.
                     WallManager.Instance.StopMovingWalls();
                 }
             }

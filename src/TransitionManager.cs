@@ -242,7 +242,7 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 			});
 		}
 		// transition out
-		s.Append(square.transform.DOScale(0f, 0.5f)).SetEase(Ease.Linear);
+		s.Append(square.transform.DOScale(0f, 0.5f).SetEase(Ease.Linear));
 		if (square.Equals(lastSquare)) {
 			// disable squares or continue transition
 			s.AppendCallback(delegate {
@@ -327,7 +327,6 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 		Sequence s = DOTween.Sequence();
 		s.SetDelay(tweenDelay);
 		s.Append(square.transform.DOScale(1f, 0.5f).SetEase(Ease.Linear));
-		s.Insert(0f, square.transform.DOLocalRotate(new Vector3(0f, 0f, 360f), 0.5f, RotateMode.LocalAxisAdd));
 		if (square.Equals(lastSquare)) {
 			s.AppendCallback(delegate {
 				QUADETRAUtils.SingletonGO<GameManager>.Instance.background.SetBackgroundManually(targetColor);

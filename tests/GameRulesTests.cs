@@ -275,6 +275,23 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
+    public void BlinkyFrenzyMessageStopsTheFadeOfEveryStepWhenItEnds()
+    {
+        GameObject holder = new GameObject("FrenzyHolder");
+        GameObject blinky = new GameObject("x_blinky_0");
+        blinky.transform.SetParent(holder.transform);
+        Image[] steps = { new GameObject("FRENZY").AddComponent<Image>(), new GameObject("FRENZY").AddComponent<Image>() };
+        foreach (Image step in steps) step.transform.SetParent(blinky.transform);
+        FrenzyHolder frenzy = holder.AddComponent<FrenzyHolder>();
+        frenzy.InitRandomFrenzySequence();
+        frenzy.ActivateRandomFrenzySequence();
+        frenzy.ActivateRandomFrenzySequence();
+        Assert.True(steps.All(step => DG.Tweening.DOTween.IsTweening(step)));
+        frenzy.DisableRandomFrenzySequence();
+        Assert.DoesNotContain(steps, step => DG.Tweening.DOTween.IsTweening(step));
+    }
+
+    [Fact]
     public void WreckingAndLargerWallsLastTenSecondsARepeatDoesNotExtendThemAndFrenzyRefusesWalls()
     {
         Start();
@@ -337,6 +354,15 @@ public class GameRulesTests : GameTest
         int mark = Output.Length;
         Play();
         Assert.DoesNotContain("[AdsManager]", Since(ref mark));
+        // Each game over keeps the buttons where the first one shifted them.
+        Transform gameoverLeaderboard = GameManager.Instance.gameover.leaderboard.transform;
+        Hit(5);
+        Lose();
+        Assert.Equal(-475f, gameoverLeaderboard.localPosition.x, 1);
+        Play("click GameoverCanvas Gameover.StartGame");
+        Hit(5);
+        Lose();
+        Assert.Equal(-475f, gameoverLeaderboard.localPosition.x, 1);
         Prime31.IAP.ResetForTests(); // the store forgets: the saved value alone must carry it
         Start();
         Assert.Contains("adsRemoved=yes", State());

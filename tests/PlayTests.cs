@@ -129,6 +129,10 @@ public class PlayTests : GameTest
         Assert.Contains("[audio] play cubeHit pitch 1.1", Output);
         Assert.NotNull(GameObject.Find("ExplodeCube(Clone)"));
         Assert.Equal(2, cubes.Count(c => !c.gameObject.activeSelf));
+        // Once recycled, an explosion is reused with its pieces back in place and at rest.
+        Run("wait 4", "hit Ball(Clone) Cube", "wait 0.1");
+        foreach (Rigidbody2D piece in GameObject.Find("ExplodeCube(Clone)").GetComponentsInChildren<Rigidbody2D>())
+            Assert.True(piece.transform.localPosition.magnitude < 1f);
     }
 
     // ---------- rules ----------

@@ -121,6 +121,8 @@ public class ServicesTests : GameTest
         Start();
         Run("click RemoveAdsButton RemoveAdsButtonScript.ButtonClicked");
         Assert.Contains("E/" + LoggerSettings.Instance.AndroidLogTag + ": Error purchasing fb_removeads", Output);
+        Logger.e(42);
+        Assert.Contains("E/" + LoggerSettings.Instance.AndroidLogTag + ": 42", Output);
     }
 
     [Fact]
@@ -256,6 +258,7 @@ public class ServicesTests : GameTest
     [InlineData(SubscribeMethod.Awake, UnsubscribeMethod.OnDisable, 1, 1, 0, 0)]
     [InlineData(SubscribeMethod.Start, UnsubscribeMethod.OnDisable, 0, 1, 0, 0)]
     [InlineData(SubscribeMethod.Awake, UnsubscribeMethod.OnDestroy, 1, 1, 1, 1)]
+    [InlineData(SubscribeMethod.OnEnable, UnsubscribeMethod.OnDestroy, 1, 1, 1, 1)]
     public void EventBusSubscribesAndUnsubscribesAtTheChosenMoments(SubscribeMethod subscribe, UnsubscribeMethod unsubscribe,
         int whenActivated, int afterFirstFrame, int whenDisabled, int whenEnabledAgain)
     {

@@ -53,8 +53,13 @@ namespace QUADETRA.QUADETRAEventerBus {
 		}
 		
 		void Subscribe() {
-			// Every call builds a new subscriber with a fresh Id. The arrays and handler are
-			// shared by reference.
+			// Already subscribed, as on a later enable when removal waits for destroy: no second
+			// subscriber is added.
+			if (subscriber != null) {
+				return;
+			}
+			// Each subscription builds a new subscriber with a fresh Id. The arrays and handler
+			// are shared by reference.
 			subscriber = new EventerSubscriber();
 			subscriber.EventerTypes = EventerTypes;
 			subscriber.Handler = Handler;
@@ -64,7 +69,12 @@ namespace QUADETRA.QUADETRAEventerBus {
 		}
 		
 		void Unsubscribe() {
+			// Nothing to remove when Subscribe has not run yet, as before Start.
+			if (subscriber == null) {
+				return;
+			}
 			eventerBus.RemoveSubscriber(subscriber);
+			subscriber = null;
 		}
 	}
 }

@@ -16,37 +16,36 @@ namespace QUADETRA.QUADETRALogger {
             // The using block disposes the Java class handle after each call, so every message
             // looks up android.util.Log again.
             using (AndroidJavaClass javaClass = new AndroidJavaClass("android.util.Log")) {
-                // The cast requires msg to be a string or null; any other object throws
-                // InvalidCastException.
-                javaClass.CallStatic<int>("v", UnityAndroidTag, (string)msg);
+                // Any object is logged as its text; a null message stays null.
+                javaClass.CallStatic<int>("v", UnityAndroidTag, msg?.ToString());
             }
         }
 
         public void d(object msg) {
 
             using (AndroidJavaClass javaClass = new AndroidJavaClass("android.util.Log")) {
-                javaClass.CallStatic<int>("d", UnityAndroidTag, (string)msg);
+                javaClass.CallStatic<int>("d", UnityAndroidTag, msg?.ToString());
             }
         }
 
         public void i(object msg) {
 
             using (AndroidJavaClass javaClass = new AndroidJavaClass("android.util.Log")) {
-                javaClass.CallStatic<int>("i", UnityAndroidTag, (string)msg);
+                javaClass.CallStatic<int>("i", UnityAndroidTag, msg?.ToString());
             }
         }
 
         public void w(object msg) {
 
             using (AndroidJavaClass javaClass = new AndroidJavaClass("android.util.Log")) {
-                javaClass.CallStatic<int>("w", UnityAndroidTag, (string)msg);
+                javaClass.CallStatic<int>("w", UnityAndroidTag, msg?.ToString());
             }
         }
 
         public void e(object msg) {
 
             using (AndroidJavaClass javaClass = new AndroidJavaClass("android.util.Log")) {
-                javaClass.CallStatic<int>("e", UnityAndroidTag, (string)msg);
+                javaClass.CallStatic<int>("e", UnityAndroidTag, msg?.ToString());
             }
         }
     }
