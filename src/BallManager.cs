@@ -246,14 +246,14 @@ public class BallManager : QUADETRAUtils.SingletonGO<BallManager>
         // velocity.
         for (int i = 0; i < 4; i++)
         {
-            Vector3 offsetVecter = Vector3.zero;
+            Vector3 offsetVector = Vector3.zero;
 
             switch (i)
             {
                 // Top right
                 case 0:
                 {
-                        offsetVecter = new Vector3(currBall.transform.position.x + 1f, 
+                        offsetVector = new Vector3(currBall.transform.position.x + 1f, 
                             currBall.transform.position.y + 1f, 210f);
                     break;
                 }
@@ -261,7 +261,7 @@ public class BallManager : QUADETRAUtils.SingletonGO<BallManager>
                 //Bottom right
                 case 1:
                 {
-                        offsetVecter = new Vector3(currBall.transform.position.x + 1f,
+                        offsetVector = new Vector3(currBall.transform.position.x + 1f,
                             currBall.transform.position.y - 1f, 210f);
                     break;
                 }
@@ -269,7 +269,7 @@ public class BallManager : QUADETRAUtils.SingletonGO<BallManager>
                 //Top left
                 case 2:
                 {
-                        offsetVecter = new Vector3(currBall.transform.position.x - 1f,
+                        offsetVector = new Vector3(currBall.transform.position.x - 1f,
                             currBall.transform.position.y + 1f, 210f);
                     break;
                 }
@@ -277,13 +277,13 @@ public class BallManager : QUADETRAUtils.SingletonGO<BallManager>
                 //Bottom left
                 case 3:
                 {
-                        offsetVecter = new Vector3(currBall.transform.position.x - 1f,
+                        offsetVector = new Vector3(currBall.transform.position.x - 1f,
                             currBall.transform.position.y - 1f, 210f);
                     break;
                 }
             }
 
-            GameObject initBall = ObjectPool.instance.startupPools[65].prefab.Spawn(offsetVecter, Quaternion.identity);
+            GameObject initBall = ObjectPool.instance.startupPools[65].prefab.Spawn(offsetVector, Quaternion.identity);
             initBall.transform.SetParent(this.transform);
             ballsList.Add(initBall.GetComponent<Ball>());
             initBall.GetComponent<Ball>().ResetDuplicateBall(currBall.GetComponent<Ball>().ballBody.velocity);

@@ -37,7 +37,7 @@ public static class ColorManager
     /// <summary>
     /// Starts at -1 so the first increment yields index 0.
     /// </summary>
-    private static int frencyCubeColorIndex = -1;
+    private static int frenzyCubeColorIndex = -1;
 
     static ColorManager ()
     {
@@ -163,15 +163,15 @@ public static class ColorManager
 
     public static Color32 GetNextFrenzyCubeColor()
     {
-        frencyCubeColorIndex++;
+        frenzyCubeColorIndex++;
 
         // Wraps after the last of the fourteen colours, cycling endlessly.
-        if (frencyCubeColorIndex > colorObstacleArr.Length - 1)
+        if (frenzyCubeColorIndex > colorObstacleArr.Length - 1)
         {
-            frencyCubeColorIndex = 0;
+            frenzyCubeColorIndex = 0;
         }
 
-        return colorObstacleArr[frencyCubeColorIndex];
+        return colorObstacleArr[frenzyCubeColorIndex];
     }
 
 	public static Color32 ChooseRandomObstacleColor ()

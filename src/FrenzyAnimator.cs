@@ -14,26 +14,26 @@ public class FrenzyAnimator : MonoBehaviour
 	public Image 		letter_Z;
 	public Image 		letter_Y;
 
-	private IEnumerator[]	wiggleNumerators;
+	private IEnumerator[]	wiggleEnumerators;
 	private Tweener eFlickerTweener;
 	
 	void Awake()
 	{
 		// The enumerators are built once here; StopCoroutine needs these same instances to stop
 		// the wiggles started in ActivateFrenzyAnimator.
-		wiggleNumerators = new IEnumerator[6];
+		wiggleEnumerators = new IEnumerator[6];
 		//
-		wiggleNumerators[0] = Utilities.Wiggle(letter_F.transform, (Vector2)letter_F.transform.localPosition, 10f, 0.1f);
-		wiggleNumerators[1] = Utilities.Wiggle(letter_R.transform, (Vector2)letter_R.transform.localPosition, 10f, 0.1f);
-		wiggleNumerators[2] = Utilities.Wiggle(letter_E.transform, (Vector2)letter_E.transform.localPosition, 10f, 0.1f);
-		wiggleNumerators[3] = Utilities.Wiggle(letter_N.transform, (Vector2)letter_N.transform.localPosition, 10f, 0.1f);
-		wiggleNumerators[4] = Utilities.Wiggle(letter_Z.transform, (Vector2)letter_Z.transform.localPosition, 10f, 0.1f);
-		wiggleNumerators[5] = Utilities.Wiggle(letter_Y.transform, (Vector2)letter_Y.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[0] = Utilities.Wiggle(letter_F.transform, (Vector2)letter_F.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[1] = Utilities.Wiggle(letter_R.transform, (Vector2)letter_R.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[2] = Utilities.Wiggle(letter_E.transform, (Vector2)letter_E.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[3] = Utilities.Wiggle(letter_N.transform, (Vector2)letter_N.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[4] = Utilities.Wiggle(letter_Z.transform, (Vector2)letter_Z.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[5] = Utilities.Wiggle(letter_Y.transform, (Vector2)letter_Y.transform.localPosition, 10f, 0.1f);
 	}
 
 	public void ActivateFrenzyAnimator()
 	{
-		foreach(IEnumerator inum in wiggleNumerators){
+		foreach(IEnumerator inum in wiggleEnumerators){
 			StartCoroutine(inum);
 		}
 		//
@@ -46,7 +46,7 @@ public class FrenzyAnimator : MonoBehaviour
 	{
 		eFlickerTweener.Kill();
 		//
-		foreach(IEnumerator inum in wiggleNumerators){
+		foreach(IEnumerator inum in wiggleEnumerators){
 			StopCoroutine(inum);
 		}
 	}

@@ -20,7 +20,7 @@ public class FrenzyHolder : MonoBehaviour
 	private List<GameObject> 	currentFrenzySequenceStringList;
 	private int 				currentFrenzySequenceCounter;
 	private int 				currentFrenzySequenceMinHits;
-	private int 				currentFrenzySequnceMinHitsCounter;
+	private int 				currentFrenzySequenceMinHitsCounter;
 	private string 				currentFrenzySequenceType;
 
 	private Tweener 			blinkyTweener;
@@ -112,7 +112,7 @@ public class FrenzyHolder : MonoBehaviour
 			return;
 		}
 		//	
-		if(currentFrenzySequnceMinHitsCounter == currentFrenzySequenceMinHits && 
+		if(currentFrenzySequenceMinHitsCounter == currentFrenzySequenceMinHits && 
 		   currentFrenzySequenceCounter == currentFrenzySequenceStringList.Count){
 			if(currentFrenzySequenceType == ONE_BY_ONE){
 				currentFrenzySequenceStringList[currentFrenzySequenceCounter - 1].SetActive(false);
@@ -127,8 +127,8 @@ public class FrenzyHolder : MonoBehaviour
 			return;
 		}
 		//
-		if(currentFrenzySequenceCounter != 0 && currentFrenzySequnceMinHitsCounter < currentFrenzySequenceMinHits){
-			currentFrenzySequnceMinHitsCounter++;
+		if(currentFrenzySequenceCounter != 0 && currentFrenzySequenceMinHitsCounter < currentFrenzySequenceMinHits){
+			currentFrenzySequenceMinHitsCounter++;
 			return;
 		}
 		//
@@ -145,7 +145,7 @@ public class FrenzyHolder : MonoBehaviour
 				.DOColor(new Color(1.0f, 1.0f, 1.0f, 0.0f), 0.3f).SetLoops(-1, LoopType.Yoyo);
 		}
 		//
-		currentFrenzySequnceMinHitsCounter = 0;
+		currentFrenzySequenceMinHitsCounter = 0;
 		currentFrenzySequenceCounter++;
 	}
 }

@@ -259,7 +259,7 @@ public class GameManager : SingletonGO<GameManager>
         {
             // A new high score is not marked while a transition is running, so the next hit tries
             // again.
-            if (TransitionManager.Instance.inTranisiton){ return; }
+            if (TransitionManager.Instance.inTransition){ return; }
             newHighscoreSet = true;
             // Players in their first session get no high score transition, but the flag is still
             // set so the score is saved at game over.
@@ -463,7 +463,7 @@ public class GameManager : SingletonGO<GameManager>
 
     private void DoLevelTransition()
     {
-        if (!TransitionManager.Instance.inTranisiton)
+        if (!TransitionManager.Instance.inTransition)
         {
             TransitionManager.Instance.DoTransition((Color32)background.GetComponent<SpriteRenderer>().color, ColorManager.GetLevelBackgroundColor());
         }

@@ -32,7 +32,7 @@ public class ObstacleHolder : MonoBehaviour {
 	}
 
 	[HideInInspector]
-	public bool isInitiliazed;
+	public bool isInitialized;
 	public bool isActivated;
 
 	public bool isStaged;
@@ -67,7 +67,7 @@ public class ObstacleHolder : MonoBehaviour {
 		// Gathered once; cubes added later are not included.
 		obstacleCubes = GetComponentsInChildren<Cube>();
 		destroyed = false;
-		isInitiliazed = false;
+		isInitialized = false;
 		isActivated = false;
 
 		// Starts moving downward: -1 is down, 1 is up.
@@ -83,7 +83,7 @@ public class ObstacleHolder : MonoBehaviour {
 	public virtual void InitObstacle(Color32 color)
 	{
 		gameObject.SetActive(true);
-		isInitiliazed = true;
+		isInitialized = true;
 		isActivated = false;
 		destroyed = false;
 
@@ -158,7 +158,7 @@ public class ObstacleHolder : MonoBehaviour {
 	public virtual void DestroyObstacle()
 	{
 		destroyed = true;
-		isInitiliazed = false;
+		isInitialized = false;
 		isActivated = false;
 		if(isMovingTetris)
 		{
@@ -316,7 +316,7 @@ public class ObstacleHolder : MonoBehaviour {
 
 	/// <summary>
 	/// Called by every cube that breaks, so the staged group gets its request once per cube;
-	/// ActivateRelatedStagedHolder's isInitiliazed check makes repeat calls do nothing.
+	/// ActivateRelatedStagedHolder's isInitialized check makes repeat calls do nothing.
 	/// </summary>
 	public void CheckStagedObstacle()
 	{

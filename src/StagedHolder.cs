@@ -32,7 +32,7 @@ public class StagedHolder : EncounterHolder {
 		foreach(var activationHolder in stagedActivationObstacleHolders)
 		{
 			// Clearing this lets ActivateRelatedStagedHolder initialise each group once per run.
-			activationHolder.isInitiliazed = false;
+			activationHolder.isInitialized = false;
 		}
 	}
 
@@ -68,7 +68,7 @@ public class StagedHolder : EncounterHolder {
 		{
 			if(staged.stagedId == id)
 			{
-				if(staged.isInitiliazed == false)
+				if(staged.isInitialized == false)
 				{
 					staged.InitObstacle(stagedColor);
 					staged.ActivateObstacle();

@@ -13,7 +13,7 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 	private List<GameObject> squareList;
 
 	// gameplay
-	public bool inTranisiton;
+	public bool inTransition;
 	// menu transition
 	private int currMenuTransitionLineIndex;
 	private float lastMenuTransitionDelay;
@@ -21,10 +21,10 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 	// -------------------- init -------------------- //
 
 	void Awake() {
-		InitTransitionMananger();
+		InitTransitionManager();
 	}
 
-	public void InitTransitionMananger() {
+	public void InitTransitionManager() {
 		squareList = new List<GameObject>();
 		// create squares
 		int screenWidth 	= Mathf.RoundToInt(QUADETRAUtils.SingletonGO<BoundariesManager>.Instance.screenWidth);
@@ -53,14 +53,14 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 
 	public void DoTransition(Color32 startColor, Color32 targetColor) {
 		// Only this method and DoHighscore skip the call while a transition is running.
-		// inTranisiton is cleared only by DisableSquares or FinishHighscore.
-		if (inTranisiton)
+		// inTransition is cleared only by DisableSquares or FinishHighscore.
+		if (inTransition)
 			return;
 		// The list is reversed on every call, so consecutive transitions sweep in opposite
 		// directions. The last element, used as squareTo, changes with it.
 		squareList.Reverse();
 		if (squareList.Count > 0) {
-			inTranisiton = true;
+			inTransition = true;
 			// Only the last square in the list carries the completion callback. Completion
 			// therefore relies on that square's tween ending last.
 			GameObject squareTo = squareList[squareList.Count-1];
@@ -77,14 +77,14 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 					baseTransition = Random.Range(4, 8);
 				if (randomTransitionType == 10)
 					baseTransition = Random.Range(0, 4);
-				ChooseTranisition(baseTransition, delay, square, targetColor, squareTo);
+				ChooseTransition(baseTransition, delay, square, targetColor, squareTo);
 			}
 		}
 	}
 
 	public void DoGameover() {
 		if (squareList.Count > 0) {
-			inTranisiton = true;
+			inTransition = true;
 			GameObject squareTo = squareList[squareList.Count-1];
 			// The sentinel must not match any column number, so the first square always counts as
 			// a new column and starts at 0.05s rather than 0.
@@ -99,7 +99,7 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 
 	public void DoMenu() {
 		if (squareList.Count > 0) {
-			inTranisiton = true;
+			inTransition = true;
 			GameObject squareTo = squareList[squareList.Count-1];
 			currMenuTransitionLineIndex = 1337;
 			lastMenuTransitionDelay = 0f;
@@ -116,10 +116,10 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 	/// current colours and then hides everything.
 	/// </summary>
 	public void DoHighscore(bool finish=false) {
-		if (inTranisiton)
+		if (inTransition)
 			return;
 		if (squareList.Count > 0) {
-			inTranisiton = true;
+			inTransition = true;
 			GameObject squareTo = squareList[squareList.Count-1];
 			float delay = 0f;
 			foreach (GameObject square in squareList) {
@@ -131,7 +131,7 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 
 	// -------------------- transition -------------------- //
 
-	void ChooseTranisition(int transitionIndex, float tweenDelay, GameObject square, Color32 targetColor, GameObject lastSquare) {
+	void ChooseTransition(int transitionIndex, float tweenDelay, GameObject square, Color32 targetColor, GameObject lastSquare) {
 		switch (transitionIndex) {
 			case 0:
 				TransitionNormalScale(square, targetColor, lastSquare);
@@ -140,10 +140,10 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 				TransitionScaleAndRotate(square, targetColor, lastSquare);
 				break;
 			case 2:
-				TranisitionVerticalLine(square, targetColor, lastSquare);
+				TransitionVerticalLine(square, targetColor, lastSquare);
 				break;
 			case 3:
-				TranisitionHorizontalLine(square, targetColor, lastSquare);
+				TransitionHorizontalLine(square, targetColor, lastSquare);
 				break;
 			// delays
 			case 4:
@@ -153,10 +153,10 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 				TransitionScaleAndRotateDelay(tweenDelay, square, targetColor, lastSquare);
 				break;
 			case 6:
-				TranisitionVerticalLineDelay(tweenDelay, square, targetColor, lastSquare);
+				TransitionVerticalLineDelay(tweenDelay, square, targetColor, lastSquare);
 				break;
 			case 7:
-				TranisitionHorizontalLineDelay(tweenDelay, square, targetColor, lastSquare);
+				TransitionHorizontalLineDelay(tweenDelay, square, targetColor, lastSquare);
 				break;
 		}
 	}
@@ -172,7 +172,7 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 			}
 		}
 		// This is the normal point where the transition lock is released.
-		inTranisiton = false;
+		inTransition = false;
 	}
 
 	void DisableMenu() {
@@ -259,7 +259,7 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 	void FinishHighscore() {
 		// The flag must be cleared first, or DoHighscore would return immediately. Reversing the
 		// list sends the second sweep back the other way.
-		inTranisiton = false;
+		inTransition = false;
 		squareList.Reverse();
 		DoHighscore(true);
 	}
@@ -335,7 +335,7 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 		}
 	}
 
-	void TranisitionHorizontalLine(GameObject square, Color32 targetColor, GameObject lastSquare) {
+	void TransitionHorizontalLine(GameObject square, Color32 targetColor, GameObject lastSquare) {
 		square.gameObject.SetActive(true);
 		square.transform.localRotation = Quaternion.identity;
 		// Only Y grows, so each square opens as a horizontal strip.
@@ -351,7 +351,7 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 		}
 	}
 
-	void TranisitionHorizontalLineDelay(float tweenDelay, GameObject square, Color32 targetColor, GameObject lastSquare) {
+	void TransitionHorizontalLineDelay(float tweenDelay, GameObject square, Color32 targetColor, GameObject lastSquare) {
 		square.gameObject.SetActive(true);
 		square.transform.localRotation = Quaternion.identity;
 		square.transform.localScale = new Vector3(1f, 0f, 1f);
@@ -367,7 +367,7 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 		}
 	}
 
-	void TranisitionVerticalLine(GameObject square, Color32 targetColor, GameObject lastSquare) {
+	void TransitionVerticalLine(GameObject square, Color32 targetColor, GameObject lastSquare) {
 		square.gameObject.SetActive(true);
 		square.transform.localRotation = Quaternion.identity;
 		// Only X grows, so each square opens as a vertical strip.
@@ -383,7 +383,7 @@ public class TransitionManager : QUADETRA.QUADETRAUtils.SingletonGO<TransitionMa
 		}
 	}
 
-	void TranisitionVerticalLineDelay(float tweenDelay, GameObject square, Color32 targetColor, GameObject lastSquare) {
+	void TransitionVerticalLineDelay(float tweenDelay, GameObject square, Color32 targetColor, GameObject lastSquare) {
 		square.gameObject.SetActive(true);
 		square.transform.localRotation = Quaternion.identity;
 		square.transform.localScale = new Vector3(0f, 1f, 1f);

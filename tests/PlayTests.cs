@@ -46,7 +46,7 @@ public class PlayTests : GameTest
     {
         Start();
         Run("click MenuCanvas Menu.StartGame", "wait 0.5");
-        Assert.True(TransitionManager.Instance.inTranisiton);
+        Assert.True(TransitionManager.Instance.inTransition);
         Run("wait 2", "state");
         Assert.Contains("[audio] play once tapToPlay", Output);
         Assert.Contains("[AdsManager] ShowInterstitial: G", Output);
@@ -107,7 +107,7 @@ public class PlayTests : GameTest
         Run("state");
         Assert.Contains("score=4 best=0 level=1 round=0 shown=\"LEVEL: 1\"", Output);
         Assert.Contains("Error: 11", Output);
-        Assert.True(TransitionManager.Instance.inTranisiton);
+        Assert.True(TransitionManager.Instance.inTransition);
         Assert.Equal(8.5f, BallManager.Instance.ballSpeed);
         Color32 cube = Cubes()[0].GetComponent<SpriteRenderer>().color, level = ColorManager.GetNextObstacleColor();
         Assert.Equal(new[] { level.r, level.g, level.b }, new[] { cube.r, cube.g, cube.b });
