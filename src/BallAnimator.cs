@@ -81,12 +81,12 @@ public class BallAnimator : MonoBehaviour
 	/// </summary>
 	void AnimateL2()
 	{
-		float rand1 = Random.Range(0.4f, 0.8f);
-		float rand2 = Random.Range(0.05f, 0.1f);
+		float fadeAlpha = Random.Range(0.4f, 0.8f);
+		float fadeDuration = Random.Range(0.05f, 0.1f);
 		//
 		l2Seq = DOTween.Sequence();
-		l2Seq.Append(letter_L_2.DOFade(rand1, rand2).SetEase(Ease.Linear));
-		l2Seq.Append(letter_L_2.DOFade(1.0f, rand2).SetEase(Ease.Linear));
+		l2Seq.Append(letter_L_2.DOFade(fadeAlpha, fadeDuration).SetEase(Ease.Linear));
+		l2Seq.Append(letter_L_2.DOFade(1.0f, fadeDuration).SetEase(Ease.Linear));
 		//
 		l2Seq.OnComplete(()=>{AnimateL2();});
 	}
@@ -99,8 +99,8 @@ public class BallAnimator : MonoBehaviour
 	{
 		lParticleSystem.Play();
 		//
-		float rand2 = Random.Range(2.0f, 4.0f);
-		Invoke("ActivateParticleSystem", rand2);
+		float nextDelay = Random.Range(2.0f, 4.0f);
+		Invoke("ActivateParticleSystem", nextDelay);
 	}
 
 	/// <summary>

@@ -35,10 +35,10 @@ public class BoundariesManager : QUADETRAUtils.SingletonGO<BoundariesManager>
         // Top-right screen corner in world space; with a camera centred on the origin x and y are
         // half the visible width and height.
         Vector3 upperCorner = new Vector3(Screen.width, Screen.height, 0.0f);
-        Vector3 targetWidth = Camera.main.ScreenToWorldPoint(upperCorner);
+        Vector3 worldCorner = Camera.main.ScreenToWorldPoint(upperCorner);
 
-        screenWidth = targetWidth.x;
-        screenHeight = targetWidth.y;
+        screenWidth = worldCorner.x;
+        screenHeight = worldCorner.y;
 
         // If no ads
         if (SavedParameters.GetBool("RemoveAds"))

@@ -27,16 +27,16 @@ public class FacebookManager : MonoBehaviour
     /// <summary>
     /// Play counts that log an event, together with 500.
     /// </summary>
-    private const int C1 = 10;
-    private const int C2 = 20;
-    private const int C3 = 30;
-    private const int C4 = 50;
-    private const int C5 = 100;
-    private const int C6 = 150;
-    private const int C7 = 200;
-    private const int C8 = 250;
-    private const int C9 = 300;
-    private const int C10 = 400;
+    private const int GAMES_PLAYED_1 = 10;
+    private const int GAMES_PLAYED_2 = 20;
+    private const int GAMES_PLAYED_3 = 30;
+    private const int GAMES_PLAYED_4 = 50;
+    private const int GAMES_PLAYED_5 = 100;
+    private const int GAMES_PLAYED_6 = 150;
+    private const int GAMES_PLAYED_7 = 200;
+    private const int GAMES_PLAYED_8 = 250;
+    private const int GAMES_PLAYED_9 = 300;
+    private const int GAMES_PLAYED_10 = 400;
 
     private string message;
 
@@ -140,8 +140,8 @@ public class FacebookManager : MonoBehaviour
         // Incremented before the check, so the tenth game logs "Games Played: 10"; after 500 no
         // more events fire, but the count is still saved.
         gameCounter++;
-        if (gameCounter == C1 || gameCounter == C2 || gameCounter == C3 || gameCounter == C4 || gameCounter == C5 ||
-            gameCounter == C6 || gameCounter == C7 || gameCounter == C8 || gameCounter == C9 || gameCounter == C10 ||
+        if (gameCounter == GAMES_PLAYED_1 || gameCounter == GAMES_PLAYED_2 || gameCounter == GAMES_PLAYED_3 || gameCounter == GAMES_PLAYED_4 || gameCounter == GAMES_PLAYED_5 ||
+            gameCounter == GAMES_PLAYED_6 || gameCounter == GAMES_PLAYED_7 || gameCounter == GAMES_PLAYED_8 || gameCounter == GAMES_PLAYED_9 || gameCounter == GAMES_PLAYED_10 ||
             gameCounter == 500)
         {
             FB.LogAppEvent("Games Played: " + gameCounter);

@@ -59,9 +59,9 @@ public class FrenzyHolder : MonoBehaviour
 	{
 		// Picks only sequences whose name contains "Troll"; if none match, indexing throws.
 		List<GameObject> imagesList = new List<GameObject>();
-		foreach(GameObject testGO in stringHoldersList){
-			if(testGO.name.Contains("Troll")){
-				imagesList.Add(testGO);
+		foreach(GameObject stringHolder in stringHoldersList){
+			if(stringHolder.name.Contains("Troll")){
+				imagesList.Add(stringHolder);
 			}
 		}
 		//

@@ -26,9 +26,9 @@ public class GameServiceManager : MonoBehaviour
                     // failed; with no stored flag it defaults to failed, so the score is sent.
                     if (SavedParameters.GetInt("Highscore") > 0 && SecurePlayerPrefs.GetInt("FailedToPostHighScore", 1, secureKey) == 1)
                     {
-                        Social.ReportScore(SavedParameters.GetInt("Highscore"), googlePlayGamesLeaderBoardID, (bool success2) =>
+                        Social.ReportScore(SavedParameters.GetInt("Highscore"), googlePlayGamesLeaderBoardID, (bool reported) =>
                         {
-                            if (!success2)
+                            if (!reported)
                             {
                                 SecurePlayerPrefs.SetInt("FailedToPostHighScore", 1, secureKey);
                             }
@@ -51,9 +51,9 @@ public class GameServiceManager : MonoBehaviour
     {
         if (score > 0)
         {
-            Social.ReportScore(score,googlePlayGamesLeaderBoardID, (bool success2) =>
+            Social.ReportScore(score,googlePlayGamesLeaderBoardID, (bool reported) =>
             {
-                if (!success2)
+                if (!reported)
                 {
                     SecurePlayerPrefs.SetInt("FailedToPostHighScore", 1, secureKey);
                 }

@@ -267,10 +267,10 @@ public class Obstacle : MonoBehaviour {
 		QUADETRA.QUADETRAUtils.SingletonGO<GameManager>.Instance.background.FlashBackground();
 
 		// Index 63 of startupPools must hold the power-up animation prefab.
-		GameObject temp = ObjectPool.instance.startupPools[63].prefab
+		GameObject powerupAnimation = ObjectPool.instance.startupPools[63].prefab
 		.Spawn(QUADETRA.QUADETRAUtils.SingletonGO<GameManager>.Instance.transform, transform.position, Quaternion.identity);
 
-		temp.GetComponent<Animator>().Play("PowerUpAnimation",-1,0f);
+		powerupAnimation.GetComponent<Animator>().Play("PowerUpAnimation",-1,0f);
 		
 		QUADETRA.QUADETRAUtils.SingletonGO<SoundManager>.Instance.PlaySound(QUADETRA.QUADETRAUtils.SingletonGO<SoundManager>.Instance.powerup,1f);
 		

@@ -44,10 +44,10 @@ public class RewardedVideoScript : MonoBehaviour
         videoButton.SetActive(false);
     }
 
-    public void ButtonClicked(string nlocation)
+    public void ButtonClicked(string newLocation)
     {
         // Kept so the completion event is logged under the location of the last click.
-        location = nlocation;
+        location = newLocation;
         FlurryAnalytics.Instance().LogEvent("Rewarded Video for " + location + " clicked");
         adsManager.ShowRewardedVideo();
     }

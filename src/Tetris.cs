@@ -60,20 +60,20 @@ public class Tetris : EncounterHolder
 		{
 			randomFlip = -1;
 		}
-		GameObject temp = null;
+		GameObject spawnedShape = null;
 		if(isRandomX)
 		{
 			// x is random within screenWidth - 3 on either side; for width 8 that spans -5 to 5.
-			temp = Instantiate(tetrisPrefabs[Random.Range(0,tetrisPrefabs.Length)] , new Vector3( Random.Range(0f,QUADETRA.QUADETRAUtils.SingletonGO<BoundariesManager>.Instance.screenWidth - 3 ) *randomFlip, QUADETRA.QUADETRAUtils.SingletonGO<BoundariesManager>.Instance.gameTop - 3f , 0f)  , Quaternion.identity) as GameObject;
+			spawnedShape = Instantiate(tetrisPrefabs[Random.Range(0,tetrisPrefabs.Length)] , new Vector3( Random.Range(0f,QUADETRA.QUADETRAUtils.SingletonGO<BoundariesManager>.Instance.screenWidth - 3 ) *randomFlip, QUADETRA.QUADETRAUtils.SingletonGO<BoundariesManager>.Instance.gameTop - 3f , 0f)  , Quaternion.identity) as GameObject;
 		}
 		else
 		{
-			temp = Instantiate(tetrisPrefabs[Random.Range(0,tetrisPrefabs.Length)] , new Vector3( 0f, QUADETRA.QUADETRAUtils.SingletonGO<BoundariesManager>.Instance.gameTop - 3f , 0f)  , Quaternion.identity) as GameObject;
+			spawnedShape = Instantiate(tetrisPrefabs[Random.Range(0,tetrisPrefabs.Length)] , new Vector3( 0f, QUADETRA.QUADETRAUtils.SingletonGO<BoundariesManager>.Instance.gameTop - 3f , 0f)  , Quaternion.identity) as GameObject;
 		}
 				
-		temp.transform.SetParent(this.transform);
-		temp.GetComponent<ObstacleHolder>().InitObstacle(tetrisColor);
-		obstacleHoldersList.Add(temp.GetComponent<ObstacleHolder>());
+		spawnedShape.transform.SetParent(this.transform);
+		spawnedShape.GetComponent<ObstacleHolder>().InitObstacle(tetrisColor);
+		obstacleHoldersList.Add(spawnedShape.GetComponent<ObstacleHolder>());
 
 		tetrisObstacleCounter++;
 		// Counts spawns: the shape whose count reaches powerupsPerEncounter gets a power-up cube,
@@ -82,7 +82,7 @@ public class Tetris : EncounterHolder
 
 		if(powerupsInitialized == powerupsPerEncounter)
 		{
-			ChooseTetrisPowerup(temp.GetComponent<ObstacleHolder>());
+			ChooseTetrisPowerup(spawnedShape.GetComponent<ObstacleHolder>());
 		}
 
 		if(wreckingActivated)
