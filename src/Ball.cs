@@ -129,7 +129,7 @@ public class Ball : MonoBehaviour
             transform.DOScale(1f, 0.3f).SetDelay(0.2f);
         }
         wiggleBall.transform.localPosition = Vector3.zero;
-        StartCoroutine(Utilities.Wiggle(wiggleBall, (Vector2)wiggleBall.localPosition, 0.1f, 0.1f));
+        StartCoroutine(Utilities.Wiggle(wiggleBall, wiggleBall.localPosition, 0.1f, 0.1f));
     }
 
     public void StartBall()
@@ -144,7 +144,7 @@ public class Ball : MonoBehaviour
             dir = (Quaternion.AngleAxis(-75, Vector3.forward) * Vector3.left);
         else
             dir = (Quaternion.AngleAxis(75, Vector3.forward) * Vector3.right);
-        ballBody.AddForce((Vector2)(dir * 800));
+        ballBody.AddForce(dir * 800);
     }
 
     /// <summary>
@@ -187,7 +187,7 @@ public class Ball : MonoBehaviour
             transform.DOScale(1f, 0.3f).SetDelay(0.2f);
         }
         wiggleBall.transform.localPosition = Vector3.zero;
-        StartCoroutine(Utilities.Wiggle(wiggleBall, (Vector2)wiggleBall.localPosition, 0.1f, 0.1f));
+        StartCoroutine(Utilities.Wiggle(wiggleBall, wiggleBall.localPosition, 0.1f, 0.1f));
     }
 
     public void StartSpecialBall()
@@ -207,7 +207,7 @@ public class Ball : MonoBehaviour
             dir = (Quaternion.AngleAxis(0, Vector3.forward) * Vector3.down);
         if (specialBallDir == 270)
             dir = (Quaternion.AngleAxis(0, Vector3.forward) * Vector3.left);
-        ballBody.AddForce((Vector2)(dir * 800));
+        ballBody.AddForce(dir * 800);
         // isMoving is set at once, so FixedUpdate normalises the velocity from the next step with
         // no speed ramp.
         isMoving = true;
@@ -252,7 +252,7 @@ public class Ball : MonoBehaviour
         }
         StartDuplicateBall();
         wiggleBall.transform.localPosition = Vector3.zero;
-        StartCoroutine(Utilities.Wiggle(wiggleBall, (Vector2)wiggleBall.localPosition, 0.1f, 0.1f));
+        StartCoroutine(Utilities.Wiggle(wiggleBall, wiggleBall.localPosition, 0.1f, 0.1f));
     }
 
     public void StartDuplicateBall()

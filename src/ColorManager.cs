@@ -182,9 +182,8 @@ public static class ColorManager
 		Color32 colorA = colorArr [targetIndex];
 
 		// Alpha forced to 255 so the result is always opaque.
-		colorA = new Color32 (colorA.r, colorA.g,
+		return new Color32 (colorA.r, colorA.g,
 			colorA.b, 255);
-		return colorA;
 	}
 
     public static Color32 ChooseRandomObstacleSoftColor()
@@ -193,9 +192,8 @@ public static class ColorManager
 
         Color32 colorA = colorObstacleArr[targetIndex];
 
-        colorA = new Color32(colorA.r, colorA.g,
+        return new Color32(colorA.r, colorA.g,
             colorA.b, 255);
-        return colorA;
     }
 
     public static void ColorLoop (Image image)

@@ -23,12 +23,12 @@ public class FrenzyAnimator : MonoBehaviour
 		// the wiggles started in ActivateFrenzyAnimator.
 		wiggleEnumerators = new IEnumerator[6];
 		//
-		wiggleEnumerators[0] = Utilities.Wiggle(letter_F.transform, (Vector2)letter_F.transform.localPosition, 10f, 0.1f);
-		wiggleEnumerators[1] = Utilities.Wiggle(letter_R.transform, (Vector2)letter_R.transform.localPosition, 10f, 0.1f);
-		wiggleEnumerators[2] = Utilities.Wiggle(letter_E.transform, (Vector2)letter_E.transform.localPosition, 10f, 0.1f);
-		wiggleEnumerators[3] = Utilities.Wiggle(letter_N.transform, (Vector2)letter_N.transform.localPosition, 10f, 0.1f);
-		wiggleEnumerators[4] = Utilities.Wiggle(letter_Z.transform, (Vector2)letter_Z.transform.localPosition, 10f, 0.1f);
-		wiggleEnumerators[5] = Utilities.Wiggle(letter_Y.transform, (Vector2)letter_Y.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[0] = Utilities.Wiggle(letter_F.transform, letter_F.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[1] = Utilities.Wiggle(letter_R.transform, letter_R.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[2] = Utilities.Wiggle(letter_E.transform, letter_E.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[3] = Utilities.Wiggle(letter_N.transform, letter_N.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[4] = Utilities.Wiggle(letter_Z.transform, letter_Z.transform.localPosition, 10f, 0.1f);
+		wiggleEnumerators[5] = Utilities.Wiggle(letter_Y.transform, letter_Y.transform.localPosition, 10f, 0.1f);
 	}
 
 	public void ActivateFrenzyAnimator()

@@ -59,7 +59,7 @@ public class GameManager : SingletonGO<GameManager>
 
         // Ratio of the screen's aspect to 16:9, so a 1920x1080 portrait screen gives 1.0 and a
         // 2400x1080 one gives 1.25.
-        scaleFactor = Mathf.Abs((float)Screen.height / (float)Screen.width / (16f / 9f));
+        scaleFactor = Mathf.Abs((float)Screen.height / Screen.width / (16f / 9f));
 
         SavedParameters.PrefsInit();
 
@@ -465,7 +465,7 @@ public class GameManager : SingletonGO<GameManager>
     {
         if (!TransitionManager.Instance.inTransition)
         {
-            TransitionManager.Instance.DoTransition((Color32)background.GetComponent<SpriteRenderer>().color, ColorManager.GetLevelBackgroundColor());
+            TransitionManager.Instance.DoTransition(background.GetComponent<SpriteRenderer>().color, ColorManager.GetLevelBackgroundColor());
         }
         else
         {

@@ -224,7 +224,7 @@ public class Gameover : MonoBehaviour
         removeAdsSeq.AppendCallback(() => { removeAds.interactable = false; });
         removeAdsSeq.Append(removeAds.transform.DOScale(1.5f, 0.2f));
         removeAdsSeq.Join(removeAds.transform.DOBlendableLocalRotateBy(endRotation, 0.4f, RotateMode.LocalAxisAdd));
-        removeAdsSeq.Join(removeAdsText.transform.DOLocalMoveY(removeAdsText.transform.localPosition.y + -75f, 0.2f, false));
+        removeAdsSeq.Join(removeAdsText.transform.DOLocalMoveY(removeAdsText.transform.localPosition.y - 75f, 0.2f, false));
         // At 0.2s the scale-up and text drop are done; these return both to scale 1 and the
         // original text height.
         removeAdsSeq.Insert(0.2f, removeAds.transform.DOScale(1f, 0.2f));

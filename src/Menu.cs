@@ -154,7 +154,7 @@ public class Menu : MonoBehaviour
         removeAdsSeq.AppendCallback(() => { removeAds.interactable = false; });
         removeAdsSeq.Append(removeAds.transform.DOScale(1.5f, 0.2f));
         removeAdsSeq.Join(removeAds.transform.DOBlendableLocalRotateBy(endRotation, 0.4f, RotateMode.LocalAxisAdd));
-        removeAdsSeq.Join(removeAdsText.transform.DOLocalMoveY(removeAdsText.transform.localPosition.y + -75f, 0.2f, false));
+        removeAdsSeq.Join(removeAdsText.transform.DOLocalMoveY(removeAdsText.transform.localPosition.y - 75f, 0.2f, false));
         removeAdsSeq.Insert(0.2f, removeAds.transform.DOScale(1f, 0.2f));
         removeAdsSeq.Insert(0.2f, removeAdsText.transform.DOLocalMoveY(removeAdsText.transform.localPosition.y, 0.2f, false));
         removeAdsSeq.AppendCallback(() => { removeAds.interactable = true; });

@@ -88,7 +88,7 @@ public class ObstacleHolder : MonoBehaviour {
 		destroyed = false;
 
 		// 50% of alpha
-		Color32 cubeColor = new Color32(color.r,color.g,color.b,(byte)( 128 ) );
+		Color32 cubeColor = new Color32(color.r,color.g,color.b,128);
 
 		foreach(var obstacle in obstacleCubes)
 		{

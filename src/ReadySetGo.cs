@@ -125,7 +125,7 @@ public class ReadySetGo : MonoBehaviour {
 			foreach(GameObject stringObject in currentStartStringHolderStringList){
 				stringObject.GetComponent<Image>().DOColor(new Color(1,1,1,0), 0.5f).OnComplete(()=>{
 					stringObject.SetActive(false);
-				});;
+				});
 			}
 			
 			currentStartStringHolderStringList.Clear();

@@ -45,7 +45,7 @@ public class Teleport : MonoBehaviour {
 		if(gameObject.activeSelf)
 		{
 			CancelInvoke("ActivateCollider");
-			QUADETRA.QUADETRAUtils.SingletonGO<ExplosionManager>.Instance.ExplodeCubeAtPosition(transform.position,transform.lossyScale,transform.rotation,(Color32)GetComponent<SpriteRenderer>().color);
+			QUADETRA.QUADETRAUtils.SingletonGO<ExplosionManager>.Instance.ExplodeCubeAtPosition(transform.position,transform.lossyScale,transform.rotation,GetComponent<SpriteRenderer>().color);
 			teleportParticle.gameObject.SetActive(false);
 			gameObject.SetActive(false);
 		}
