@@ -309,7 +309,7 @@ public class GameManager : SingletonGO<GameManager>
         gameUI.SetLevel(roundsCounter.ToString());
         roundsCounter++;
         // Every second normal level takes half a second off its length, down to a floor once it is
-        // 5 seconds or less: 11, 11, 10.5, 10.5, 10 and so on.
+        // 5 seconds or less: 11, 10.5, 10.5, 10, 10 and so on.
         levelTimeToDeductCounter++;
 
         if (isFrenzy)
