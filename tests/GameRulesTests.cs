@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Power-ups, darkness, losing, high scores, store, sound, pause and sharing (jobs 8-17).</summary>
+/// <summary>Power-ups, darkness, losing, high scores, store, sound, pause and sharing.</summary>
 public class GameRulesTests : GameTest
 {
     // In later levels: the round banner, then the level, then two hits activate the encounter.
@@ -36,10 +36,8 @@ public class GameRulesTests : GameTest
         Run("enter BottomBoundary Ball(Clone)", "wait 2.1");
     }
 
-    // -------------------- one test per job -------------------- //
-
     [Fact]
-    public void Job08_FrenzyCubeMakesBallsTenTimesFasterAndClosesTheWalls()
+    public void FrenzyCubeMakesBallsTenTimesFasterAndClosesTheWalls()
     {
         Start();
         Play();
@@ -55,7 +53,7 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
-    public void Job09_DarknessLevelDimsWallsAndBallsWithCricketsUntilItEnds()
+    public void DarknessLevelDimsWallsAndBallsWithCricketsUntilItEnds()
     {
         Start();
         Play();
@@ -78,7 +76,7 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
-    public void Job10_LosingTheLastBallAfterTheFirstRoundEndsTheGame()
+    public void LosingTheLastBallAfterTheFirstRoundEndsTheGame()
     {
         Start();
         Play();
@@ -94,7 +92,7 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
-    public void Job11_BeatingTheBestInALaterSessionShowsTheHighscoreOnce()
+    public void BeatingTheBestInALaterSessionShowsTheHighscoreOnce()
     {
         Start();
         Play();
@@ -115,7 +113,7 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
-    public void Job12_PlayAgainFromGameOverOpensWithTheRoundBannerAndALostBallEndsIt()
+    public void PlayAgainFromGameOverOpensWithTheRoundBannerAndALostBallEndsIt()
     {
         Start();
         Play();
@@ -143,7 +141,7 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
-    public void Job13_UnpaidRemoveAdsClosesPleaseWaitAndTheMenuTakesTapsAgain()
+    public void UnpaidRemoveAdsClosesPleaseWaitAndTheMenuTakesTapsAgain()
     {
         Start();
         Run("click RemoveAdsButton RemoveAdsButtonScript.ButtonClicked");
@@ -157,7 +155,7 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
-    public void Job14_RestoreButtonUnlocksTheRestoredRemoveAds()
+    public void RestoreButtonUnlocksTheRestoredRemoveAds()
     {
         Start();
         Prime31.IAP.AddPurchasedItem("fb_removeads");
@@ -168,7 +166,7 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
-    public void Job15_SoundOffSilencesNewSoundsAndOnBringsThemBack()
+    public void SoundOffSilencesNewSoundsAndOnBringsThemBack()
     {
         Start();
         int mark = Output.Length;
@@ -182,7 +180,7 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
-    public void Job16_ReturningToTheAppResumesThroughTheCountdown()
+    public void ReturningToTheAppResumesThroughTheCountdown()
     {
         Start();
         Play();
@@ -197,7 +195,7 @@ public class GameRulesTests : GameTest
     }
 
     [Fact]
-    public void Job17_ShareFromGameOverPostsTheTextWithTheHighscore()
+    public void ShareFromGameOverPostsTheTextWithTheHighscore()
     {
         Start();
         Play();
@@ -209,8 +207,6 @@ public class GameRulesTests : GameTest
         Assert.Contains("description=" + text, Output);
         Assert.EndsWith("my highscore is 5 can you beat it?", text);
     }
-
-    // -------------------- the rules the jobs rest on -------------------- //
 
     [Fact]
     public void NewBestIsSavedOnlyAtGameOverAndTheFirstSessionShowsNoTransition()

@@ -39,8 +39,6 @@ public class PlayTests : GameTest
 
     static float LeftWallY { get { return WallManager.Instance.leftWall.transform.localPosition.y; } }
 
-    // ---------- jobs ----------
-
     [Fact]
     public void PlayFromTheMenuRunsTheTransitionThenTheTutorialAndAsksForAds()
     {
@@ -135,8 +133,6 @@ public class PlayTests : GameTest
             Assert.True(piece.transform.localPosition.magnitude < 1f);
     }
 
-    // ---------- rules ----------
-
     [Fact]
     public void TutorialIgnoresTouchesWhileFadingInAndClosesOnceOnAnArrowKey()
     {
@@ -214,7 +210,6 @@ public class PlayTests : GameTest
         NextLevel();
         Assert.True(int.Parse(Regex.Match(Gm.currentObstacle.name, @"\d+").Value) >= 30);
         Assert.Equal(11.5f, BallManager.Instance.ballSpeed);
-        // As the game prints it; the comment in GameManager.ActivateLevel claims 11, 11, 10.5, 10.5.
         string[] times = Regex.Matches(Output, @"Error: ([\d.]+)").Select(m => m.Groups[1].Value).ToArray();
         Assert.Equal(new[] { "11", "10.5", "10.5", "10", "10", "9.5", "9.5", "9" }, times);
     }

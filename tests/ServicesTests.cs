@@ -41,8 +41,6 @@ public class ServicesTests : GameTest
 
     static void Post(int score) { Singleton<GameServices>.Instance.PostScore(score, AndroidLeaderboards.FrenzyBallLeaderboard, null); }
 
-    // One test a job, 18 to 27.
-
     [Fact]
     public void FacebookInitsLogsTheMilestoneAndSharesAfterLogin()
     {
@@ -178,8 +176,6 @@ public class ServicesTests : GameTest
         Assert.Contains("Intent#putExtra(android.intent.extra.STREAM, ", Output);
         Assert.Contains("startActivity(android.content.Intent)", Output);
     }
-
-    // The rules they rest on.
 
     [Fact]
     public void EachHighScoreMilestoneCrossedLogsOnceAndTheBestIsStored()
